@@ -1,0 +1,15 @@
+using SV2.Types;
+
+namespace SV2.WebServiceModel
+{
+	public class SetInputMuteResponse
+	{
+		public SetInputMuteResponse ()
+		{
+			Result = new Result();
+		}
+		public Result Result { get; set; }
+		public int PortIndex { get; set; }
+		public bool Mute { get; set; }
+	}
+}

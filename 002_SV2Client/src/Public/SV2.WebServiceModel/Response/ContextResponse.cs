@@ -1,0 +1,11 @@
+using SV2.Types;
+
+namespace SV2.WebServiceModel
+{
+    public class ContextResponse
+    {
+        public Context Context { get; set; }
+
+        public Result Result { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace SV2Client
+{
+    public enum UnitDiscoveryState
+    {
+        NoUnitFound,
+
+        NoUnitFoundButAddressInUse,
+        FoundIncompatibleUnit,
+        FoundValidUnit
+    }
+}

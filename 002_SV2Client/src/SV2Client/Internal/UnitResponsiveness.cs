@@ -1,0 +1,10 @@
+namespace SV2Client
+{
+    public enum UnitResponsiveness
+    {
+        Unknown,
+        Responsive,
+        SlowToRespond,
+        InError
+    }
+}

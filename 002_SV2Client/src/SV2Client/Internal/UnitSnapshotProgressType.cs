@@ -1,0 +1,12 @@
+namespace SV2Client
+{
+    public enum UnitSnapshotProgressType
+    {
+        UnitChanged,
+        UnitAdded,
+        UnitRemoved,
+        UnitSettingsApplied,
+        UnitUserTableApplied,
+        UnitUserTableChanged
+    }
+}

@@ -1,0 +1,168 @@
+using System;
+using System.Runtime.Serialization;
+using ServiceStack;
+using SV2.Types.Decoder.Extensions;
+using SV2.Types.Utilities;
+
+namespace SV2.Types.Decoder
+{
+	#region NetReceiverSettingsMP2TS
+
+	/// <summary>
+	/// The settings for the <see cref="NetReceiver"/> MPEG2TS module.
+	/// </summary>
+	[Serializable]
+	[DataContract]
+	[Api(Description = "The settings for the NetReceiver MPEG2TS module.")]
+	public class NetReceiverSettingsMP2TS : NetReceiverSettingsBase, IEquatable<NetReceiverSettingsMP2TS>, IStreamIdentity
+	{
+		// Satisfy interface
+		#region IStreamIdentity
+
+		/// <summary>
+		/// Gets the Uri of the stream.
+		/// </summary>
+		public Uri Uri => new UriBuilder( Protocol.ToScheme(), this.Host, this.BasePort ).Uri;
+
+		/// <summary>
+		/// Gets the "pretty" version of the Uri (same as <see cref="Uri"/>, but with 'localhost' when appropriate)
+		/// of this stream, or null if the value can not be determined.
+		/// **Currently only used with MompegTS streams**
+		/// </summary>
+		public Uri PrettyUri => new UriBuilder( Uri ){ Host = ( Host == IPv4Any ) || ( Host == IPv6Any ) ? "localhost" : Host }.Uri;
+
+		#endregion
+
+		/// <summary>
+		/// Gets the host. If <see cref="Address"/> is null or empty IPAddress.Any (0.0.0.0) is returned.
+		/// </summary>
+		public string Host => Address ?? IPv4Any;
+
+		/// <summary>
+		/// This is either a multicast address or one of the decoder addresses.
+		/// If unspecified (null) or '0.0.0.0' the decoder's first IPv4 address is used. If set to '::' the decoder's first IPv6 address is used.
+		/// </summary>
+		[DataMember]
+		[ApiMember(Name = "Address", Description = "This is either a multicast address or one of the decoder addresses. If unspecified (null) or '0.0.0.0' the decoder's first IPv4 address is used. If set to '::' the decoder's first IPv6 address is used.")]
+		public string Address { get; set; }
+
+		/// <summary>
+		/// The base port value.
+		/// Can be set to 0 (automatic) or a multiple of 6 member of the range [6..65526].
+		/// </summary>
+		[DataMember]
+		[ApiMember(Name = "BasePort", Description = "The base port value. Can be set to 0 (automatic) or a multiple of 6 member of the range [6..65526].")]
+		public ushort BasePort { get; set; }
+
+		#region object overrides
+
+		/// <summary>
+		/// Test for equality.
+		/// </summary>
+		/// <param name="left">The left operand.</param>
+		/// <param name="right">The right operand.</param>
+		/// <returns>Returns true if both operands are equal; false otherwise.</returns>
+		public static bool operator ==( NetReceiverSettingsMP2TS left, NetReceiverSettingsMP2TS right )
+		{
+			if( ReferenceEquals( left, right ) )
+				return true;
+			if( ( (object)left == null ) || ( (object)right == null ) )
+				return false;
+			return left.Equals( right );
+		}
+
+		/// <summary>
+		/// Test for inequality.
+		/// </summary>
+		/// <param name="left">The left operand.</param>
+		/// <param name="right">The right operand.</param>
+		/// <returns>Returns false if both operands are equal; true otherwise.</returns>
+		public static bool operator !=( NetReceiverSettingsMP2TS left, NetReceiverSettingsMP2TS right )
+		{
+			return !( left == right );
+		}
+
+		/// <summary>
+		/// Determines whether the specified <see cref="System.Object"/>, is equal to this instance.
+		/// </summary>
+		/// <param name="obj">The <see cref="System.Object"/> to compare with this instance.</param>
+		/// <returns><c>true</c> if the specified <see cref="System.Object"/> is equal to this instance; otherwise, <c>false</c>.</returns>
+		public override bool Equals( object obj )
+		{
+			return Equals( obj as NetReceiverSettingsMP2TS );
+		}
+
+		/// <summary>
+		/// Determines whether the specified <see cref="Object" />, is equal to this instance.
+		/// </summary>
+		/// <param name="other">The <see cref="Object" /> to compare with this instance.</param>
+		/// <returns><c>true</c> if the specified <see cref="Object" /> is equal to this instance; otherwise, <c>false</c>.</returns>
+		public bool Equals( NetReceiverSettingsMP2TS other )
+		{
+			if( other == null )
+				return false;
+			if( ReferenceEquals( this, other ) )
+				return true;
+			if( this.GetType() != other.GetType() )
+				return false;
+
+			return base.Equals( (NetReceiverSettingsBase)other ) && ( this.Address == other.Address ) && ( this.BasePort == other.BasePort );
+		}
+
+		/// <summary>
+		/// Returns a hash code for this instance.
+		/// </summary>
+		/// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures such as a hash table.</returns>
+		public override int GetHashCode()
+		{
+			// Properties are sorted by decreasing "order of uniqueness"
+			var builder = new HashCodeBuilder( base.GetHashCode() );
+			builder.Add( this.Address );
+			builder.Add( this.BasePort );
+			return builder;
+		}
+
+		/// <summary>
+		/// Returns a <see cref="System.String" /> that represents this instance.
+		/// </summary>
+		/// <returns>A <see cref="System.String" /> that represents this instance.</returns>
+		public override string ToString()
+		{
+			string result = base.ToString();
+			if( String.IsNullOrWhiteSpace( Address ) )
+				result += "unicast";
+			else
+				result += $", Address = {Address}";
+			result += $", base port = {BasePort}";
+			return result;
+		}
+
+
+		#endregion
+
+		#region IDeepCloneable Members
+
+		/// <summary>
+		/// Gets a copy of this instance.
+		/// </summary>
+		/// <returns>A copy of this instance.</returns>
+		public override object DeepClone()
+		{
+			return DeepClone( new NetReceiverSettingsMP2TS() );
+		}
+
+		protected NetReceiverSettingsMP2TS DeepClone( NetReceiverSettingsMP2TS obj )
+		{
+			if( obj == null )
+				return null;
+			base.DeepClone( (NetReceiverSettingsBase)obj );
+			obj.Address = this.Address;
+			obj.BasePort = this.BasePort;
+			return obj;
+		}
+
+		#endregion
+	}
+
+	#endregion
+}

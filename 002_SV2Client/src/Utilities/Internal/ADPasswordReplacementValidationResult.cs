@@ -1,0 +1,9 @@
+namespace Utilities.Internal.Shared
+{
+    internal enum ADPasswordReplacementValidationResult
+    {
+        UnsupportedData,
+        Success,
+        Failure
+    }
+}

@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+
+namespace SV2.WebServiceModel
+{
+    public enum CommandResult : int
+    {
+        Success,
+        NotAdmin,
+        LockedByOtherUpdater,
+        UpdateInProgress,
+        InvalidSessionID,
+        Failure
+    }
+}
