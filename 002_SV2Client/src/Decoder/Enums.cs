@@ -12,6 +12,8 @@ namespace SV2.Types.Decoder
         YUV420_10bits = 0x03,
         YUV400_8bits = 0x08,
         YUV400_10bits = 0x09,
+        Ufix8_4_0_0 = YUV400_8bits,
+        Ufix10_4_0_0 = YUV400_10bits,
     }
     public enum PixelFormatModeOperation
     {

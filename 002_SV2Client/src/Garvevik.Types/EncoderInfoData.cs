@@ -4,6 +4,8 @@ using ProtoBuf;
 
 namespace Garvevik.Types
 {
+    using DeviceType = SV2.Types.DeviceType;
+
     [ProtoContract]
     public class EncoderInfoData : DeviceInfoData, IEquatable<EncoderInfoData>
     {

@@ -9,6 +9,7 @@ namespace Garvevik.WebServiceModel
     {      
     }
 
+    [ProtoContract]
     public class GetSettingsRequestResponse 
     {
         [ProtoMember(1)]

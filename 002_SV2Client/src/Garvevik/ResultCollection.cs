@@ -215,7 +215,7 @@ namespace Garvevik.Types
 			foreach (var result in this.results)
 			{
 				if (sourceFilter == null || !sourceFilter.Contains(result.Source) || 
-					innerSourceFilter == null || (result.InnerResult!=null && !innerSourceFilter.Contains(result.InnerResult.Source))) results.Add(result);
+					innerSourceFilter == null || (result.InnerResult==null || !innerSourceFilter.Contains(result.InnerResult.Source))) results.Add(result);
 			}
 			return results;
 		}

@@ -4,6 +4,8 @@ using System.Text;
 
 namespace Garvevik.Types
 {
+    using StreamingProtocol = SV2.Types.StreamingProtocol;
+
     [ProtoBuf.ProtoContract]
     public class DecodeStreamData : IEquatable<DecodeStreamData>, IEqualityComparer<DecodeStreamData>, IDeepCloneable
     {

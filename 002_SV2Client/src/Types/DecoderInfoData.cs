@@ -5,6 +5,8 @@ using System.Text;
 
 namespace Garvevik.Types
 {
+    using DeviceType = SV2.Types.DeviceType;
+
     [ProtoBuf.ProtoContract]
     public class DecoderInfoData : DeviceInfoData, IEquatable<DecoderInfoData>
     {

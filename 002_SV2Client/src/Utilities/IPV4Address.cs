@@ -69,29 +69,29 @@ namespace SV2Client
 
         public static bool operator <(IPV4Address left, IPV4Address right)
         {
-            int? leftValue = left == null ? null : (int?)left.address;
-            int? rightValue = right == null ? null : (int?)right.address;
+            uint? leftValue = left == null ? null : (uint?)left.address;
+            uint? rightValue = right == null ? null : (uint?)right.address;
             return leftValue < rightValue && leftValue != null && rightValue != null;
         }
 
         public static bool operator <=(IPV4Address left, IPV4Address right)
         {
-            int? leftValue = left == null ? null : (int?)left.address;
-            int? rightValue = right == null ? null : (int?)right.address;
+            uint? leftValue = left == null ? null : (uint?)left.address;
+            uint? rightValue = right == null ? null : (uint?)right.address;
             return leftValue <= rightValue && leftValue != null && rightValue != null;
         }
 
         public static bool operator >(IPV4Address left, IPV4Address right)
         {
-            int? leftValue = left == null ? null : (int?)left.address;
-            int? rightValue = right == null ? null : (int?)right.address;
+            uint? leftValue = left == null ? null : (uint?)left.address;
+            uint? rightValue = right == null ? null : (uint?)right.address;
             return leftValue > rightValue && leftValue != null && rightValue != null;
         }
 
         public static bool operator >=(IPV4Address left, IPV4Address right)
         {
-            int? leftValue = left == null ? null : (int?)left.address;
-            int? rightValue = right == null ? null : (int?)right.address;
+            uint? leftValue = left == null ? null : (uint?)left.address;
+            uint? rightValue = right == null ? null : (uint?)right.address;
             return leftValue >= rightValue && leftValue != null && rightValue != null;
         }
 

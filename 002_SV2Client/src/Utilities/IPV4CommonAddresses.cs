@@ -40,7 +40,7 @@ namespace SV2Client
         
         static IPV6CommonAddresses()
         {
-            IPV6Address.TryParse("0.0.0.0.0.0.0.1", out Loopback);
+            IPV6Address.TryParse("::1", out Loopback);
         } 
     }
 }

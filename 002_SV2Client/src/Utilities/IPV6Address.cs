@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Utilities.Internal.Shared;
 
 namespace SV2Client
@@ -33,7 +34,7 @@ namespace SV2Client
                 throw new ArgumentException("Short array must be exactly 8 short long", "shorts");
             }
 
-            return String.Join(":", shorts);
+            return String.Join(":", Enumerable.Reverse(shorts).Select(s => s.ToString("x")));
         }
 		
         public static bool TryParse(string s, out IPV6Address address)

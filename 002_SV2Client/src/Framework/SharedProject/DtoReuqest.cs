@@ -1,6 +1,7 @@
 using System;
 using ServiceStack;
 using Zenrera.Types;
+using CommandResult = SV2.WebServiceModel.CommandResult;
 using static System.Net.Mime.MediaTypeNames;
 
 

@@ -3,6 +3,7 @@ using SV2.Types.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SettingsFormats = SV2.Types.Decoder;
 
 namespace SV2.Types.Decoder.Extensions
 {

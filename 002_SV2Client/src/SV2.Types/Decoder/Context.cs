@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Runtime.Serialization;
-using SV2.Types.Decoder.ContextDetails;
 using SV2.Types.Extensions;
 using SV2.Types.Utilities;
 using ServiceStack;
@@ -11,6 +10,8 @@ using Settings = SV2.Types.Decoder.ContextDetails.Settings;
 
 namespace SV2.Types.Decoder
 {
+    using SV2.Types.Decoder.ContextDetails;
+
     /// <summary>
     /// Decoder Context usually contains context state, information, settings and statistics.
     /// 
@@ -53,7 +54,7 @@ namespace SV2.Types.Decoder
 
         public static bool operator ==(Context left, Context right)
         {
-            return left?.Equals(right) ?? right == null;
+            return left?.Equals(right) ?? right is null;
         }
 
         public static bool operator !=(Context left, Context right)

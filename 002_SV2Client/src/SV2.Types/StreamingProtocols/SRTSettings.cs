@@ -190,6 +190,23 @@ namespace SV2.Types
             return DeepClone(new SRTSettings());
         }
 
+        public override string GetStreamURL(string unitAddress)
+        {
+            if (string.IsNullOrWhiteSpace(unitAddress) == false)
+            {
+                if (unitAddress.Contains(":"))
+                {
+                    return "srt://[" + unitAddress + "]:" + BasePort.ToString();
+                }
+                else
+                {
+                    return "srt://" + unitAddress + ":" + BasePort.ToString();
+                }
+            }
+
+            return string.Empty;
+        }
+
         protected SRTSettings DeepClone(SRTSettings obj)
         {
             if (obj == null)

@@ -1,3 +1,4 @@
+using System;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -21,5 +22,15 @@ namespace SV2Client.Internal
         /// </summary>
         /// <param name="contextRequest">Object originally returned by SaveContextRetrieverMarks()</param>
         void LoadContextRetrieverMarks(object contextRequest);
+
+        /// <summary>
+        /// Wait before the next call when the last one asked to call again soon (the unit was busy or failed).
+        /// </summary>
+        TimeSpan DeltaPollDelayBeforeNextCall { get; }
+
+        /// <summary>
+        /// Wait before the next call after a normal answer.
+        /// </summary>
+        TimeSpan DefaultDelayBeforeNextCall { get; }
     }
 }

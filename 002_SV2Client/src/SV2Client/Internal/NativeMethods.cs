@@ -6,6 +6,11 @@ namespace SV2Client
     {
         public const short AFINET6 = 23;
 
+        public enum ADDRESS_FAMILY : ushort
+        {
+            AF_INET6 = 23
+        }
+
         public enum NL_NEIGHBOR_STATE
         {
             NlnsUnreachable = 0,
@@ -29,7 +34,7 @@ namespace SV2Client
         public struct SOCKADDR_IN6
         {
             // address family (0/2=UNSPEC,AF_INET6=23)
-            public short Family;        
+            public ushort Family;        
             
             // port # in network byte order 
             public ushort Port; 

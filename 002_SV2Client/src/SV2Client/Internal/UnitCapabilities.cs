@@ -7,6 +7,8 @@ namespace SV2Client
     {
         Unknown = 0,
         CanDecode = 1,
-        CanEncode = 2
+        CanEncode = 2,
+        Decoder = CanDecode,
+        Encoder = CanEncode
     }
 }

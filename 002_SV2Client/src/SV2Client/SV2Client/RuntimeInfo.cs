@@ -1,6 +1,6 @@
 using System;
 
-namespace Utilities.Internal.Shared
+namespace DorneRa.Utilities.Internal.Shared
 {
 	/// <summary>
 	/// Provides runtime information.

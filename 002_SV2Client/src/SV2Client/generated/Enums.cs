@@ -13,6 +13,7 @@ public enum ResultValue
 	SuccessNetworkShareUnavailable = -3,
 	SuccessNoInput = -2,
 	SuccessNoChange = -1,
+	OK = Success,
 	Success = 0x00000000,
 	AggregatedFailure = 0x00000001,
 	InvalidParameters = 0x00000002,
@@ -21,6 +22,7 @@ public enum ResultValue
 	InternalNullData = 0x00000005,
 	SerializationError = 0x00000006,
 	LowLevelFailed = 0x00000007,
+	Fail = LowLevelFailed,
 	OperationFailed = 0x00000008,
 	OperationInvalid = 0x00000009,
 	NoInputSignal = 0x0000000A,
@@ -331,6 +333,8 @@ public enum ResultValue
 	{
 
 		NoAES = 0x00000000,
+		none = NoAES,
+		AESNone = NoAES,
 		AES128 = 0x00000010,
 		AES192 = 0x00000018,
 		AES256 = 0x00000020,
@@ -540,6 +544,7 @@ public enum ResultValue
 
 	public enum LowLevelReturnCode
 	{
+		Success = Ok,
 		Ok = 0x00000000,
 		Fail = 0x00000001,
 		FailBadParameter = 0x00000002,
@@ -1066,6 +1071,7 @@ public enum ResultValue
 
 	public enum ModuleEndpoint
 	{
+		None = -1,
 		In = 0,
 		Out = 1,
 	}

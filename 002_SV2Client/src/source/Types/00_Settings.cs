@@ -209,7 +209,7 @@ namespace SV2.Types
 			propertiesExcludedFromSerialization = excluded;
 		}
 		
-		public bool ShouldSerializeEthernetInterface()
+		public bool ShouldSerializeEthernetInterface1()
 		{
 			return !propertiesExcludedFromSerialization;
 		}

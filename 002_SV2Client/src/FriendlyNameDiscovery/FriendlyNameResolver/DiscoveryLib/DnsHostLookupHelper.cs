@@ -76,7 +76,7 @@ namespace Utilities.Internal.Shared
 				// is supported after some period of time.
 				{
 					FieldInfo fieldInfo = typeof(System.Net.Sockets.Socket).GetField("s_SupportsIPv6", BindingFlags.NonPublic | BindingFlags.Static);
-					fieldInfo.SetValue(null, true);
+					fieldInfo?.SetValue(null, true);
 				}
 
 				IPAddress[] hostAddresses = null;

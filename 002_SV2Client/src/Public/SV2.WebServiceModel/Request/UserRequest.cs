@@ -5,7 +5,7 @@ using SV2.Types;
 
 namespace SV2.WebServiceModel
 {
-    [Route("/api/users/{UserName}", "PUT")]
+    [Route("/api/users/{Name}", "PUT")]
     public class UserRequest : IReturn<Result>
     {
         /// <summary>

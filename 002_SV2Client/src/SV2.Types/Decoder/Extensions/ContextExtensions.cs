@@ -1,11 +1,12 @@
 using System;
 using System.Linq;
-using SV2.Types.Decoder.ContextDetails;
 using SV2.Types.Extensions;
 using Settings = SV2.Types.Decoder.ContextDetails.Settings;
 
 namespace SV2.Types.Decoder.Extensions
 {
+    using SV2.Types.Decoder.ContextDetails;
+
     public static class ContextExtensions
     {
         public const int MaxDevCacheLogLines = 1000;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using SV2.Types.Decoder.SettingsDetails.Types;
 using SV2.Types.Extensions;
 using SV2.Types.Utilities;
 using ServiceStack;
@@ -10,6 +9,8 @@ using ServiceStack.Model;
 
 namespace SV2.Types.Decoder.SettingsDetails
 {
+    using SV2.Types.Decoder.SettingsDetails.Types;
+
     [Serializable]
     [DataContract]
     [Api(Description = "RS232 settings of the unit.")]
@@ -60,7 +61,7 @@ namespace SV2.Types.Decoder.SettingsDetails
 
         public static bool operator ==(Rs232Settings left, Rs232Settings right)
         {
-            return left?.Equals(right) ?? right == null;
+            return left?.Equals(right) ?? right is null;
         }
 
         public static bool operator !=(Rs232Settings left, Rs232Settings right)

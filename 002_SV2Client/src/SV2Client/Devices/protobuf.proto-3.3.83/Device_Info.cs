@@ -7,6 +7,9 @@ using System.Text;
 
 namespace Garvevik.Types
 {
+    using DeviceType = SV2.Types.DeviceType;
+    using DeviceTimeZone = SV2.Types.DeviceTimeZone;
+
     [ProtoContract]
     [ProtoInclude(1, typeof(DecoderInfoData))]
     [ProtoInclude(2, typeof(EncoderInfoData))]

@@ -102,7 +102,7 @@ namespace SV2.Types.Decoder.ContextDetails
         [ApiMember(
             Name = nameof( Rs232 ), 
             Description = "Device RS232 settings.")]
-        public Rs232Settings Rs232 { get; set; }
+        public SettingsDetails.Rs232Settings Rs232 { get; set; }
 
         /// <summary>
         /// Gets or sets a value indicating whether [enable wake on lan].

@@ -5,7 +5,7 @@ using SV2.Types;
 
 namespace SV2.WebServiceModel
 {
-    [Route("/api/users/{UserName}/edit", "POST DELETE")]
+    [Route("/api/users/{Name}/edit", "POST DELETE")]
     public class EditUserRequest : IReturn<AggregateResult>
     {
         /// <summary>

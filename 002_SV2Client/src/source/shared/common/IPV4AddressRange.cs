@@ -33,7 +33,7 @@ namespace SV2Client
 
             this.HostMask = hostMask;
             this.UsableAddressCount = ComputeTotalUsableAddresses();
-            this.asString = firstAddress.ToString() + "-" + this.LastAddress.ToString() + "/" + (32 - IPV4Address.GetHostMaskBitCount(hostMask)).ToString();
+            this.asString = this.FirstAddress.ToString() + "-" + this.LastAddress.ToString() + "/" + (32 - IPV4Address.GetHostMaskBitCount(hostMask)).ToString();
         }
 
         public int UsableAddressCount { get; private set; }
@@ -107,7 +107,7 @@ namespace SV2Client
                             IPV4Address.TryParse(components[1], out last) &&
                             int.TryParse(components[2], out subnet))
                         {
-                            var hostMask = IPV4Address.CreateHostMask(subnet);
+                            var hostMask = IPV4Address.CreateHostMask(32 - subnet);
                             range = new IPV4AddressRange(first, last, hostMask);
                             return true;
                         }
@@ -218,7 +218,7 @@ namespace SV2Client
 
                 if (((a & this.hostMask) == 0) || ((a & this.hostMask) == this.hostMask))
                 {
-                    ++a;
+                    a += (a & this.hostMask) == 0 ? 1 : 2;
                 }
 
                 if ((a > this.lastAddress) || (a == int.MaxValue))

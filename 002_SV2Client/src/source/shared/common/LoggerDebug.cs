@@ -21,7 +21,7 @@ namespace SV2Client
 
         public override void Debug(object message, [CallerMemberName] string callSite = "")
         {
-            if (LoggerManager.LogLevel <= (LogLevel.Info|LogLevel.Warn|LogLevel.Error|LogLevel.Fatal))
+            if (LoggerManager.LogLevel <= (LogLevel.Info|LogLevel.Warning|LogLevel.Error|LogLevel.Fatal))
             {
                 return;
             }
@@ -31,7 +31,7 @@ namespace SV2Client
 
         public override void Debug(object message, Exception ex, [CallerMemberName] string callSite = "")
         {
-            if (LoggerManager.LogLevel <= (LogLevel.Info|LogLevel.Warn|LogLevel.Error|LogLevel.Fatal))
+            if (LoggerManager.LogLevel <= (LogLevel.Info|LogLevel.Warning|LogLevel.Error|LogLevel.Fatal))
             {
                 return;
             }
@@ -41,7 +41,7 @@ namespace SV2Client
 
         public override void DebugFormat(string format, params object[] args)
         {
-            if (LoggerManager.LogLevel <= (LogLevel.Info|LogLevel.Warn|LogLevel.Error|LogLevel.Fatal))
+            if (LoggerManager.LogLevel <= (LogLevel.Info|LogLevel.Warning|LogLevel.Error|LogLevel.Fatal))
             {
                 return;
             }
@@ -51,7 +51,7 @@ namespace SV2Client
 
         public override void Info(object message, [CallerMemberName] string callSite = "")
         {
-            if (LoggerManager.LogLevel <= (LogLevel.Warn|LogLevel.Error|LogLevel.Fatal))
+            if (LoggerManager.LogLevel <= (LogLevel.Warning|LogLevel.Error|LogLevel.Fatal))
             {
                 return;
             }
@@ -61,7 +61,7 @@ namespace SV2Client
 
         public override void Info(object message, Exception ex, [CallerMemberName] string callSite = "")
         {
-            if (LoggerManager.LogLevel <= (LogLevel.Warn|LogLevel.Error|LogLevel.Fatal))
+            if (LoggerManager.LogLevel <= (LogLevel.Warning|LogLevel.Error|LogLevel.Fatal))
             {
                 return;
             }
@@ -71,7 +71,7 @@ namespace SV2Client
 
         public override void InfoFormat(string format, params object[] args)
         {
-            if (LoggerManager.LogLevel <= (LogLevel.Warn|LogLevel.Error|LogLevel.Fatal))
+            if (LoggerManager.LogLevel <= (LogLevel.Warning|LogLevel.Error|LogLevel.Fatal))
             {
                 return;
             }
@@ -173,7 +173,7 @@ namespace SV2Client
         {
             if (message != null)
             {
-                message.ToString();
+                System.Diagnostics.Trace.WriteLine(message.ToString());
             }
         }
 
@@ -189,10 +189,13 @@ namespace SV2Client
             {
                 log += Environment.NewLine+" exception: "+ex.ToString();
             }
+
+            System.Diagnostics.Trace.WriteLine(log);
         }
 
         void LogFormat(string format, params object[] args)
         {
+            System.Diagnostics.Trace.WriteLine(string.Format(format, args));
         }
 
         string declaringTypeName;

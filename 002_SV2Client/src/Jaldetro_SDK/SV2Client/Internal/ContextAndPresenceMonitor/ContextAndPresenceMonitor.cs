@@ -522,7 +522,7 @@ namespace SV2Client.Internal
                     }
                     disposeCTS = null;
                     cleanupUnawaitedTasksThread.Join();
-                    progressQueue.Dispose();
+                    progressQueue.CompleteAdding();
                 }
             }
             isDisposed = true;
@@ -754,7 +754,7 @@ namespace SV2Client.Internal
                                 contextProgressInfo.UpdateRetrieveContextMarks(response.Context);
                             }
                             // Notify user if valid new context is available.
-                            if (response.Context != null && response.Context != DeltaNoChangeContext.Instance)
+                            if ((response.Context != null && response.Context != DeltaNoChangeContext.Instance) || response.Responsiveness != UnitResponsiveness.Unknown)
                             {
                                 await callerProgressQueue.EnqueueAsync(new MonitoringProgressInfo(uuid, null, contextProgressInfo.Uri, response.Responsiveness, response.Context), contextProgressInfo.MonitoringCancelToken).ConfigureAwait(false);
                             }

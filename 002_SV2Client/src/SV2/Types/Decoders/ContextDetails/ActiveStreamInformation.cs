@@ -68,7 +68,7 @@ namespace SV2.Types.Decoder.ContextDetails
         {
             get
             {
-                return StreamState == Decoder.StreamState.Playing ? $"{StreamState}, {FrameSize}, {FrameRate} fps, " +
+                return StreamState == SV2.Types.Decoder.StreamState.Playing ? $"{StreamState}, {FrameSize}, {FrameRate} fps, " +
                     $"{PixelFormat}, " +
                     $"{MBitRate:0.##} Mb/s, " +
                     $"{FriendlyAudioInformation}" : $"{StreamState}";
@@ -95,7 +95,7 @@ namespace SV2.Types.Decoder.ContextDetails
             }
         }
 
-        public string StreamStateString => StreamState == Decoder.StreamState.InvalidConfig ? "Unsupported stream" : StreamState?.ToString();
+        public string StreamStateString => StreamState == SV2.Types.Decoder.StreamState.InvalidConfig ? "Unsupported stream" : StreamState?.ToString();
 
         public static bool operator ==(ActiveStreamInformation left, ActiveStreamInformation right)
         {
