@@ -5,11 +5,12 @@ using System.Runtime.Serialization;
 
 using ServiceStack;
 
-using SV2.Types.Decoder.Extensions;
 using SV2.Types.Extensions;
 
 namespace SV2.Types.Decoder
 {
+	using SV2.Types.Decoder.Extensions;
+
 	/// <summary>
 	/// A Pipeline to be used with a Garvevik 6100 Series Decoder device.
 	/// This configuration will be continuously rendered by the device 

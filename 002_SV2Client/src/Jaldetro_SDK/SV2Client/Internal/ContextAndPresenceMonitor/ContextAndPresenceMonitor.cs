@@ -706,6 +706,7 @@ namespace SV2Client.Internal
         private async Task<ContextProgressInfo> HandleContextProgressInfoAsync(ContextProgressInfo contextProgressInfo)
         {
             contextProgressInfo.MonitoringCancelToken.ThrowIfCancellationRequested();
+            contextProgressInfo.ContextRetrievalCancellationToken.ThrowIfCancellationRequested();
 
             string urn = contextProgressInfo.Urn;
             string uuid = contextProgressInfo.Uuid;
