@@ -44,6 +44,10 @@ namespace SV2Client.Tests
                 Assert.IsType(contextType, snapshot.Context);
                 Assert.Equal(UnitResponsiveness.Responsive, snapshot.Responsiveness);
                 Assert.Equal(unit.Urn, Assert.Single(monitor.Units).Urn);
+
+                log.Clear();
+                await Task.Delay(2500); // the unit is polled again, its marks unchanged: nothing to report
+                Assert.Equal(0, log.Count);
             }
         }
 
@@ -231,6 +235,11 @@ namespace SV2Client.Tests
             public void Report(UnitProgressSnapshot value)
             {
                 lock (reported) { reported.Add(value); }
+            }
+
+            public int Count
+            {
+                get { lock (reported) { return reported.Count; } }
             }
 
             public void Clear()
