@@ -267,7 +267,7 @@ namespace UnitStandIn
                 return route != "GET /api/decoder/context" ? null : new SV2.Types.Decoder.Context { MarkMap = new SV2.Types.Decoder.ContextDetails.MarkMap { { SV2.Types.Decoder.ContextDetails.MarkMap.GeneralBootKey, 1 } } };
             }
 
-            return route != "GET /api/context" ? null : new SV2.WebServiceModel.ContextResponse { Context = new SV2.Types.Context(), Result = new SV2.Types.Result(SV2.Types.ResultValue.Success) };
+            return route != "GET /api/context" ? null : new SV2.WebServiceModel.ContextResponse { Context = new SV2.Types.Context { General = new SV2.Types.General { BootMark = 1 } }, Result = new SV2.Types.Result(SV2.Types.ResultValue.Success) };
         }
 
         /// <summary>The routes of a Garvevik v1 unit (protobuf), as the [Route]s of the DTOs GarvevikController sends name them.</summary>

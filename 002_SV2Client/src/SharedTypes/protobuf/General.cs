@@ -11,6 +11,31 @@ namespace SV2.Types
 	[Api(Description = "General information about the overall Sv2 status.")]
 	public class General : IEquatable<General>, IDeepCloneable
 	{
+		#region DataMembers
+
+		[DataMember]
+		public long BootMark { get; set; }
+
+		[DataMember]
+		public long InfoMark { get; set; }
+
+		[DataMember]
+		public long SettingsMark { get; set; }
+
+		[DataMember]
+		public long DynamicSettingsMark { get; set; }
+
+		[DataMember]
+		public long StatisticsMark { get; set; }
+
+		[DataMember]
+		public long GeneralMark { get; set; }
+
+		[DataMember]
+		public long LogMark { get; set; }
+
+		#endregion
+
 		#region Operators
 
 		public static bool operator ==(General left, General right)
@@ -44,17 +69,41 @@ namespace SV2.Types
 
 		public bool Equals(General other)
 		{
-			return !Object.ReferenceEquals(other, null) && GetType() == other.GetType();
+			return !Object.ReferenceEquals(other, null) && GetType() == other.GetType() &&
+				BootMark == other.BootMark &&
+				InfoMark == other.InfoMark &&
+				SettingsMark == other.SettingsMark &&
+				DynamicSettingsMark == other.DynamicSettingsMark &&
+				StatisticsMark == other.StatisticsMark &&
+				GeneralMark == other.GeneralMark &&
+				LogMark == other.LogMark;
 		}
 
 		public override int GetHashCode()
 		{
-			return new HashCodeBuilder();
+			var hashCodeBuilder = new HashCodeBuilder();
+			hashCodeBuilder.Add(BootMark);
+			hashCodeBuilder.Add(InfoMark);
+			hashCodeBuilder.Add(SettingsMark);
+			hashCodeBuilder.Add(DynamicSettingsMark);
+			hashCodeBuilder.Add(StatisticsMark);
+			hashCodeBuilder.Add(GeneralMark);
+			hashCodeBuilder.Add(LogMark);
+			return hashCodeBuilder;
 		}
 
 		public virtual object DeepClone()
 		{
-			return new General();
+			return new General
+			{
+				BootMark = BootMark,
+				InfoMark = InfoMark,
+				SettingsMark = SettingsMark,
+				DynamicSettingsMark = DynamicSettingsMark,
+				StatisticsMark = StatisticsMark,
+				GeneralMark = GeneralMark,
+				LogMark = LogMark
+			};
 		}
 
 		#endregion

@@ -6,13 +6,11 @@ using SV2.WebServiceModel;
 namespace SV2Client.Internal
 {
     /// <summary>
-    /// Context of an SV2 encoder: ContextRequest -> ContextResponse (JSON). SV2.Types.General carries no marks, so the
-    /// answered context itself tells whether anything changed.
+    /// Context of an SV2 encoder: ContextRequest -> ContextResponse (JSON), marks in Context.General.
     /// </summary>
     internal sealed class SV2ContextRetriever : ContextRetrieverBase
     {
         private ContextRequest marks;
-        private Context lastContext;
 
         public SV2ContextRetriever(IRestWebServiceClient client, object retrieveContext) : base(client)
         {
@@ -33,13 +31,22 @@ namespace SV2Client.Internal
         {
             ContextResponse response = await Client.GetAsync(wholeContext ? new ContextRequest() : marks, cancelToken).ConfigureAwait(false);
             Context context = response?.Context;
-            if (context != null)
+            General general = context?.General;
+            if (general != null)
             {
-                if (!wholeContext && context == lastContext)
+                if (!wholeContext && general.BootMark == marks.BootMark && general.InfoMark == marks.InfoMark &&
+                    general.SettingsMark == marks.SettingsMark && general.DynamicSettingsMark == marks.DynamicSettingsMark &&
+                    general.StatisticsMark == marks.StatisticsMark && general.GeneralMark == marks.GeneralMark && general.LogMark == marks.LogMark)
                 {
                     return DeltaNoChangeContext.Instance;
                 }
-                lastContext = context;
+                marks.BootMark = general.BootMark;
+                marks.InfoMark = general.InfoMark;
+                marks.SettingsMark = general.SettingsMark;
+                marks.DynamicSettingsMark = general.DynamicSettingsMark;
+                marks.StatisticsMark = general.StatisticsMark;
+                marks.GeneralMark = general.GeneralMark;
+                marks.LogMark = general.LogMark;
             }
             return context;
         }
