@@ -104,6 +104,12 @@ namespace SV2Client.Tests
             Assert.Equal("srt://127.0.0.1:9000", srt.GetStreamURL("127.0.0.1"));
             Assert.Equal("srt://[::1]:9000", srt.GetStreamURL("::1"));
             Assert.Equal(string.Empty, srt.GetStreamURL(" "));
+
+            var streamer = new Streamer<RTSPSettings> { Settings = rtsp };
+            Assert.True(StreamerHelper.IsAStreamerModule(streamer));
+            Assert.False(StreamerHelper.IsAStreamerModule(new AVProcessor()));
+            Assert.Equal("rtsp://127.0.0.1:3049/live", StreamerHelper.GetBaseSettings(streamer).GetStreamURL("127.0.0.1"));
+            Assert.Null(StreamerHelper.GetHLSSettings(streamer));
         }
 
         [Fact]

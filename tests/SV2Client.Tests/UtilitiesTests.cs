@@ -115,9 +115,10 @@ namespace SV2Client.Tests
         [Fact]
         public void DnsHostLookupHelperLooksUpValidNamesOnly()
         {
-            // Only FQDNs pass its gate, so "localhost" is refused; a reserved name reaches the lookup and finds nothing.
+            // Only FQDNs pass its gate, so "localhost" is refused; a name too long for DNS reaches the lookup (no query
+            // leaves the machine) and finds nothing.
             Assert.False(DnsHostLookupHelper.TryGetHostAddressesIPv4("localhost", out string[] addresses));
-            Assert.False(DnsHostLookupHelper.TryGetHostAddresses("unit.invalid", out addresses));
+            Assert.False(DnsHostLookupHelper.TryGetHostAddresses(new string('u', 300) + ".local", out addresses));
             Assert.Null(addresses);
             Assert.True(DnsHostLookupHelper.IsHostValid("unit-1.local") && !DnsHostLookupHelper.IsHostValid("-unit.local"));
         }
