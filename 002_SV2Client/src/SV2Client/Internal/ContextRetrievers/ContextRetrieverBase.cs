@@ -8,17 +8,21 @@ namespace SV2Client.Internal
     /// Common part of the context retrievers (one per URN family). The first call, and the first call after a failure,
     /// asks the unit for its whole context and reports it; the later calls send the marks of the last context and
     /// report DeltaNoChangeContext.Instance when the marks the unit answers show no change.
+    /// The marks are kept in the family's context request (TRequest), which the monitor saves and loads.
     /// </summary>
-    internal abstract class ContextRetrieverBase : IContextRetriever
+    internal abstract class ContextRetrieverBase<TRequest> : IContextRetriever where TRequest : class, new()
     {
         private bool contextReported;
 
-        protected ContextRetrieverBase(IRestWebServiceClient client)
+        protected ContextRetrieverBase(IRestWebServiceClient client, object retrieveContext)
         {
             Client = client;
+            Marks = retrieveContext as TRequest ?? new TRequest();
         }
 
         protected IRestWebServiceClient Client { get; private set; }
+
+        protected TRequest Marks { get; private set; }
 
         public TimeSpan DeltaPollDelayBeforeNextCall
         {
@@ -49,9 +53,15 @@ namespace SV2Client.Internal
             return context;
         }
 
-        public abstract object SaveContextRetrieverMarks();
+        public object SaveContextRetrieverMarks()
+        {
+            return Marks;
+        }
 
-        public abstract void LoadContextRetrieverMarks(object contextRequest);
+        public void LoadContextRetrieverMarks(object contextRequest)
+        {
+            Marks = contextRequest as TRequest ?? Marks;
+        }
 
         /// <summary>
         /// Asks the unit for its context: the whole context when wholeContext is set, else what changed since the marks.

@@ -6,44 +6,31 @@ using Garvevik.WebServiceModel;
 namespace SV2Client.Internal
 {
     /// <summary>
-    /// Context of a Garvevik v1 unit: ContextRequest -> ContextRequestResponse (protobuf), marks in ContextData.General.
+    /// Context of a Garvevik v1 unit: ContextRequest -> ContextRequestResponse (protobuf), Marks in ContextData.General.
     /// </summary>
-    internal sealed class GarvevikContextRetriever : ContextRetrieverBase
+    internal sealed class GarvevikContextRetriever : ContextRetrieverBase<ContextRequest>
     {
-        private ContextRequest marks;
-
-        public GarvevikContextRetriever(IRestWebServiceClient client, object retrieveContext) : base(client)
+        public GarvevikContextRetriever(IRestWebServiceClient client, object retrieveContext) : base(client, retrieveContext)
         {
-            marks = retrieveContext as ContextRequest ?? new ContextRequest();
-        }
-
-        public override object SaveContextRetrieverMarks()
-        {
-            return marks;
-        }
-
-        public override void LoadContextRetrieverMarks(object contextRequest)
-        {
-            marks = contextRequest as ContextRequest ?? marks;
         }
 
         protected override async Task<object> RetrieveAsync(bool wholeContext, CancellationToken cancelToken)
         {
-            ContextRequestResponse response = await Client.GetAsync(wholeContext ? new ContextRequest() : marks, cancelToken).ConfigureAwait(false);
+            ContextRequestResponse response = await Client.GetAsync(wholeContext ? new ContextRequest() : Marks, cancelToken).ConfigureAwait(false);
             ContextData context = response?.ContextData;
             GeneralData general = context?.General;
             if (general != null)
             {
-                if (!wholeContext && general.InfoMark == marks.InfoMark && general.SettingsMark == marks.SettingsMark &&
-                    general.StatisticsMark == marks.StatisticsMark && general.BootMark == marks.BootMark && general.GeneralMark == marks.GeneralMark)
+                if (!wholeContext && general.InfoMark == Marks.InfoMark && general.SettingsMark == Marks.SettingsMark &&
+                    general.StatisticsMark == Marks.StatisticsMark && general.BootMark == Marks.BootMark && general.GeneralMark == Marks.GeneralMark)
                 {
                     return DeltaNoChangeContext.Instance;
                 }
-                marks.InfoMark = general.InfoMark;
-                marks.SettingsMark = general.SettingsMark;
-                marks.StatisticsMark = general.StatisticsMark;
-                marks.BootMark = general.BootMark;
-                marks.GeneralMark = general.GeneralMark;
+                Marks.InfoMark = general.InfoMark;
+                Marks.SettingsMark = general.SettingsMark;
+                Marks.StatisticsMark = general.StatisticsMark;
+                Marks.BootMark = general.BootMark;
+                Marks.GeneralMark = general.GeneralMark;
             }
             return context;
         }

@@ -13,24 +13,12 @@ namespace SV2Client.Internal
     /// Context of an SV2 decoder: ContextRequest with the MarkMap of the last context -> the parts of the Context whose
     /// mark changed (JSON), merged into the whole context kept here.
     /// </summary>
-    internal sealed class SV2DecoderContextRetriever : ContextRetrieverBase
+    internal sealed class SV2DecoderContextRetriever : ContextRetrieverBase<ContextRequest>
     {
-        private ContextRequest marks;
         private Context cache = new Context();
 
-        public SV2DecoderContextRetriever(IRestWebServiceClient client, object retrieveContext) : base(client)
+        public SV2DecoderContextRetriever(IRestWebServiceClient client, object retrieveContext) : base(client, retrieveContext)
         {
-            marks = retrieveContext as ContextRequest ?? new ContextRequest();
-        }
-
-        public override object SaveContextRetrieverMarks()
-        {
-            return marks;
-        }
-
-        public override void LoadContextRetrieverMarks(object contextRequest)
-        {
-            marks = contextRequest as ContextRequest ?? marks;
         }
 
         protected override async Task<object> RetrieveAsync(bool wholeContext, CancellationToken cancelToken)
@@ -50,7 +38,7 @@ namespace SV2Client.Internal
                 return DeltaNoChangeContext.Instance;
             }
             cache.UpdateFrom(source);
-            marks.MarkMap = cache.MarkMap.DeepCloneInferred();
+            Marks.MarkMap = cache.MarkMap.DeepCloneInferred();
             return cache.DeepCloneInferred();
         }
     }

@@ -8,23 +8,10 @@ namespace SV2Client.Internal
     /// <summary>
     /// Context of a ZenreRa unit: GetContext -> Context (JSON), whose StatisticsMark is its change count.
     /// </summary>
-    internal sealed class ZenreRaContextRetriever : ContextRetrieverBase
+    internal sealed class ZenreRaContextRetriever : ContextRetrieverBase<ContextRequest>
     {
-        private ContextRequest marks;
-
-        public ZenreRaContextRetriever(IRestWebServiceClient client, object retrieveContext) : base(client)
+        public ZenreRaContextRetriever(IRestWebServiceClient client, object retrieveContext) : base(client, retrieveContext)
         {
-            marks = retrieveContext as ContextRequest ?? new ContextRequest();
-        }
-
-        public override object SaveContextRetrieverMarks()
-        {
-            return marks;
-        }
-
-        public override void LoadContextRetrieverMarks(object contextRequest)
-        {
-            marks = contextRequest as ContextRequest ?? marks;
         }
 
         protected override async Task<object> RetrieveAsync(bool wholeContext, CancellationToken cancelToken)
@@ -32,11 +19,11 @@ namespace SV2Client.Internal
             Context context = await Client.GetAsync(new GetContext(), cancelToken).ConfigureAwait(false);
             if (context != null)
             {
-                if (!wholeContext && context.StatisticsMark == marks.StatisticsMark)
+                if (!wholeContext && context.StatisticsMark == Marks.StatisticsMark)
                 {
                     return DeltaNoChangeContext.Instance;
                 }
-                marks.StatisticsMark = context.StatisticsMark;
+                Marks.StatisticsMark = context.StatisticsMark;
             }
             return context;
         }
