@@ -52,15 +52,17 @@ namespace SV2Client.Tests
         }
 
         [Theory]
-        [InlineData(null, 13, UnitDiscoveryState.NoUnitFound)]
-        [InlineData("SV2Dec", 14, UnitDiscoveryState.FoundIncompatibleUnit)] // a decoder answers the request for an encoder
-        [InlineData("SV2", 15, UnitDiscoveryState.FoundValidUnit)]
-        public async Task TryAddUnitWithOutcome_TellsWhatAnsweredAtTheAddress(string family, int host, UnitDiscoveryState expected)
+        [InlineData(null, "198.51.100.1", UnitDiscoveryState.NoUnitFound)] // RFC 5737: no host holds it
+        [InlineData(null, "127.0.0.13", UnitDiscoveryState.NoUnitFoundButAddressInUse)] // no unit, but the address answers ping
+        [InlineData("SV2Dec", "127.0.0.14", UnitDiscoveryState.FoundIncompatibleUnit)] // a decoder answers the request for an encoder
+        [InlineData("SV2", "127.0.0.15", UnitDiscoveryState.FoundValidUnit)]
+        public async Task TryAddUnitWithOutcome_TellsWhatAnsweredAtTheAddress(string family, string address, UnitDiscoveryState expected)
         {
+            int host = int.Parse(address.Split('.')[3]);
             using (var unit = family == null ? null : StartUnit(family, host))
             using (var monitor = new UnitsMonitor())
             {
-                var outcome = await monitor.TryAddUnitWithOutcomeAsync(UnitURN.SV2, new UnitUri($"http://127.0.0.{host}:{18000 + host}/"), None);
+                var outcome = await monitor.TryAddUnitWithOutcomeAsync(UnitURN.SV2, new UnitUri($"http://{address}:{18000 + host}/"), None);
 
                 Assert.Equal(expected, outcome);
                 Assert.Equal(expected == UnitDiscoveryState.FoundValidUnit ? 1 : 0, monitor.Units.Length);

@@ -282,7 +282,13 @@ namespace SV2Client
 
             if (string.IsNullOrWhiteSpace(entry.Uuid))
             {
-                return Tuple.Create(UnitDiscoveryState.NoUnitFound, false);
+                // No unit answered: a ping tells whether a host holds the address all the same.
+                using (CancellationTokenSource timeoutCancelSource = new CancellationTokenSource(FirstContactTimeout))
+                using (CancellationTokenSource linkedCancelSource = CancellationTokenSource.CreateLinkedTokenSource(cancelToken, timeoutCancelSource.Token))
+                {
+                    UnitPresenceEntry ping = await new PingUnitContactClient().ContactUnitAsync(unitTypeUrn, uri, linkedCancelSource.Token).ConfigureAwait(false);
+                    return Tuple.Create(ping.PresentOnNetwork ? UnitDiscoveryState.NoUnitFoundButAddressInUse : UnitDiscoveryState.NoUnitFound, false);
+                }
             }
             if (!entry.PresentOnNetwork)
             {
