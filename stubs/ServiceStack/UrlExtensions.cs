@@ -23,7 +23,7 @@ namespace ServiceStack
             object ValueOf(string name) => properties.FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase))?.GetValue(requestDto);
 
             var route = type.GetCustomAttributes<RouteAttribute>(true)
-                .Where(r => string.IsNullOrEmpty(r.Verbs) || r.Verbs.Split(',').Any(v => string.Equals(v.Trim(), httpMethod, StringComparison.OrdinalIgnoreCase)))
+                .Where(r => string.IsNullOrEmpty(r.Verbs) || r.Verbs.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries).Any(v => string.Equals(v.Trim(), httpMethod, StringComparison.OrdinalIgnoreCase)))
                 .Select(r => new { r.Path, Names = Variable.Matches(r.Path).Select(m => m.Groups[1].Value).ToList() })
                 .Where(r => r.Names.All(n => ValueOf(n) != null))
                 .OrderByDescending(r => r.Names.Count)

@@ -130,6 +130,7 @@ namespace SV2Client.Tests
 
             Assert.Equal(ResultValue.Error, nestedReboot.Value);
             Assert.Equal("SN1", nestedReboot.SerialNumber);
+            Assert.Equal(nestedReboot.ToString(), nestedReboot.DeepClone().ToString()); // with its cause
             var lowLevel = ResultHelper.NestInLowLevelResult(new LowLevelResult("SN2", LowLevelErrorCode.Success, ResultSource.Uninitialized), ResultSource.Reboot);
             Assert.True(lowLevel.IsSuccess);
             Assert.Equal(ResultSource.Uninitialized, lowLevel.InnerResult.Source);

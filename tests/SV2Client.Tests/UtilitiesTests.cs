@@ -64,9 +64,16 @@ namespace SV2Client.Tests
         }
 
         [Fact]
-        public void IPv4RangeOrdersAddressesAndRejectsBadText()
+        public void IPv4RangeOrdersFollowsAndEnumeratesAddressesAndRejectsBadText()
         {
-            Assert.Equal("127.0.0.1-127.0.0.9/24", new IPV4AddressRange(V4("127.0.0.9"), V4("127.0.0.1"), 0xFF).ToString());
+            var range = new IPV4AddressRange(V4("127.0.0.9"), V4("127.0.0.1"), 0xFF);
+            Assert.Equal("127.0.0.1-127.0.0.9/24", range.ToString());
+            range.FirstAddress = V4("127.0.0.3");
+            range.LastAddress = V4("127.0.0.7");
+            Assert.Equal("127.0.0.3-127.0.0.7/24", range.ToString());
+            Assert.True(IPV4AddressRange.TryParse("127.255.255.250-128.0.0.3/24", out range)); // crosses 128.0.0.0
+            Assert.Equal("127.255.255.250 127.255.255.251 127.255.255.252 127.255.255.253 127.255.255.254 128.0.0.1 128.0.0.2 128.0.0.3",
+                string.Join(" ", range.Select(u => u.Primary.Host)));
             foreach (var s in new[] { "127.0.0.1/24-127.0.0.9", "127.0.0.1-127.0.0.9", "127.0.0.1-x/24", "" })
             {
                 Assert.False(IPV4AddressRange.TryParse(s, out _), s);
@@ -262,8 +269,10 @@ namespace SV2Client.Tests
                 var logger = LoggerManager.GetLogger(typeof(UtilitiesTests));
                 logger.Error("debug factory line");
                 logger.WarnFormat("{0} warning", "hidden");
+                logger.ErrorFormat("{0} line", "format");
                 listener.Flush();
                 Assert.Contains("ERROR | SV2Client.Tests.UtilitiesTests | LoggerManagerWritesThroughEachFactory | debug factory line", writer.ToString());
+                Assert.Contains("ERROR | SV2Client.Tests.UtilitiesTests | format line", writer.ToString());
                 Assert.DoesNotContain("hidden warning", writer.ToString());
 
                 LoggerManager.LoggerFactory = new LoggerFactoryNet();

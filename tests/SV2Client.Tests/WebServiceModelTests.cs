@@ -30,11 +30,13 @@ namespace SV2Client.Tests
         {
             var context = new Context();
             context.Settings = new Settings { FriendlyName = "Unit A", AllowForceReboot = true };
+            context.Log = new[] { new LogMessage { Message = "booted" } };
             var response = new ContextResponse { Context = context, Result = new Result(ResultValue.SuccessNoChange, "test") };
 
             var back = JsonSerializer.DeserializeFromString<ContextResponse>(JsonSerializer.SerializeToString(response));
 
             Assert.Equal(context, back.Context);
+            Assert.Equal(context, context.DeepClone());
             Assert.Equal(ResultValue.SuccessNoChange, back.Result.Value);
         }
 
@@ -79,6 +81,8 @@ namespace SV2Client.Tests
                     }
                 }
             }
+
+            Assert.Equal("/api/users/bob/edit", new EditUserRequest { Name = "bob" }.ToUrl("POST")); // verbs separated by a space
         }
     }
 }

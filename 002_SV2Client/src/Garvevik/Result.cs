@@ -116,6 +116,7 @@ namespace Garvevik.Types
 			obj.Value = Value;
 			obj.Details = Details;
 			obj.Source = Source;
+			obj.InnerResult = InnerResult != null ? InnerResult.DeepClone() as Result : null;
 			return obj;
 		}
 

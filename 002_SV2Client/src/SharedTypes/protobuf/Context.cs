@@ -95,8 +95,8 @@ namespace SV2.Types
         this.Info == other.Info &&
         this.Settings == other.Settings &&        
         this.DynamicSettings == other.DynamicSettings &&
-        this.Statistics == other.Statistics &&
-        this.Log == other.Log;
+        (this.Statistics == null ? other.Statistics == null : other.Statistics != null && this.Statistics.SequenceEqual(other.Statistics)) &&
+        (this.Log == null ? other.Log == null : other.Log != null && this.Log.SequenceEqual(other.Log));
     }
 
     public override int GetHashCode()

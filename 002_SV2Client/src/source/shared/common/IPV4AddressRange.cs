@@ -33,7 +33,6 @@ namespace SV2Client
 
             this.HostMask = hostMask;
             this.UsableAddressCount = ComputeTotalUsableAddresses();
-            this.asString = this.FirstAddress.ToString() + "-" + this.LastAddress.ToString() + "/" + (32 - IPV4Address.GetHostMaskBitCount(hostMask)).ToString();
         }
 
         public int UsableAddressCount { get; private set; }
@@ -152,7 +151,7 @@ namespace SV2Client
 
         public override string ToString()
         {
-            return asString;
+            return this.FirstAddress.ToString() + "-" + this.LastAddress.ToString() + "/" + (32 - IPV4Address.GetHostMaskBitCount(this.HostMask)).ToString();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
@@ -210,7 +209,7 @@ namespace SV2Client
                     ++a;
                 }
 
-                if ((a > this.lastAddress) || (a == int.MaxValue))
+                if (((uint)a > (uint)this.lastAddress) || ((uint)a == uint.MaxValue))
                 {
                     this.Current = null;
                     return false;
@@ -221,7 +220,7 @@ namespace SV2Client
                     a += (a & this.hostMask) == 0 ? 1 : 2;
                 }
 
-                if ((a > this.lastAddress) || (a == int.MaxValue))
+                if (((uint)a > (uint)this.lastAddress) || ((uint)a == uint.MaxValue))
                 {
                     this.Current = null;
                     return false;
@@ -249,7 +248,6 @@ namespace SV2Client
             int currentAddress;
         }
 
-        readonly string asString;
         IPV4Address firstAddress;
         IPV4Address lastAddress;
     }

@@ -105,7 +105,7 @@ namespace SV2Client
             {
                 return;
             }
-            var f = WarnPrefix+Separator+format;
+            var f = WarnPrefix+Separator+this.declaringTypeName+Separator+format;
             LogFormat(f, args);
         }
 
@@ -135,7 +135,7 @@ namespace SV2Client
             {
                 return;
             }
-            var f = ErrorPrefix+Separator+format;
+            var f = ErrorPrefix+Separator+this.declaringTypeName+Separator+format;
             LogFormat(f, args);
         }
 
@@ -165,7 +165,7 @@ namespace SV2Client
             {
                 return;
             }
-            var f = FatalPrefix+Separator+format;
+            var f = FatalPrefix+Separator+this.declaringTypeName+Separator+format;
             LogFormat(f, args);
         }
 

@@ -76,7 +76,7 @@ namespace SV2.Types.Decoder.ContextDetails
 		{
 			if (other == null) { return false; }
 			if (ReferenceEquals(this, other)) { return true; }
-			return this.SequenceEqual(other);
+			return this.Count == other.Count && this.All(kvp => other.TryGetValue(kvp.Key, out ulong mark) && mark == kvp.Value);
 		}
 
         public override int GetHashCode()
