@@ -155,6 +155,7 @@ namespace SV2Client.Tests
             Assert.Null(cache.Info);
             Assert.Equal(new MarkMap { [MarkMap.GeneralBootKey] = 2 }, cache.MarkMap);
             Assert.True(new MarkMap { ["a"] = 1, ["b"] = 2 } == new MarkMap { ["b"] = 2, ["a"] = 1 }); // in any order
+            Assert.Equal(new MarkMap { ["a"] = 1, ["b"] = 2 }.GetHashCode(), new MarkMap { ["b"] = 2, ["a"] = 1 }.GetHashCode());
             Assert.False(new MarkMap { ["a"] = 1, ["b"] = 2 } == new MarkMap { ["a"] = 1, ["c"] = 2 });
         }
 

@@ -74,6 +74,7 @@ namespace SV2Client.Tests
             Assert.True(IPV4AddressRange.TryParse("127.255.255.250-128.0.0.3/24", out range)); // crosses 128.0.0.0
             Assert.Equal("127.255.255.250 127.255.255.251 127.255.255.252 127.255.255.253 127.255.255.254 128.0.0.1 128.0.0.2 128.0.0.3",
                 string.Join(" ", range.Select(u => u.Primary.Host)));
+            Assert.Equal(8, range.UsableAddressCount);
             foreach (var s in new[] { "127.0.0.1/24-127.0.0.9", "127.0.0.1-127.0.0.9", "127.0.0.1-x/24", "" })
             {
                 Assert.False(IPV4AddressRange.TryParse(s, out _), s);

@@ -37,6 +37,8 @@ namespace SV2Client.Tests
 
             Assert.Equal(context, back.Context);
             Assert.Equal(context, context.DeepClone());
+            Assert.Equal(context.GetHashCode(), context.DeepClone().GetHashCode());
+            Assert.Equal(context.GetHashCode(), back.Context.GetHashCode());
             Assert.Equal(ResultValue.SuccessNoChange, back.Result.Value);
         }
 

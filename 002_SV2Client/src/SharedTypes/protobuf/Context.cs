@@ -107,8 +107,20 @@ namespace SV2.Types
         hash = ((hash << 2) | (hash >> 30)) + (this.Info?.GetHashCode() ?? 0);
         hash = ((hash << 2) | (hash >> 30)) + (this.Settings?.GetHashCode() ?? 0);
         hash = ((hash << 2) | (hash >> 30)) + (this.DynamicSettings?.GetHashCode() ?? 0);
-        hash = ((hash << 2) | (hash >> 30)) + (this.Statistics?.GetHashCode() ?? 0);
-        hash = ((hash << 2) | (hash >> 30)) + (this.Log?.GetHashCode() ?? 0);
+        if (this.Statistics != null)
+        {
+          foreach (var statistics in this.Statistics)
+          {
+            hash = ((hash << 2) | (hash >> 30)) + (statistics?.GetHashCode() ?? 0);
+          }
+        }
+        if (this.Log != null)
+        {
+          foreach (var log in this.Log)
+          {
+            hash = ((hash << 2) | (hash >> 30)) + (log?.GetHashCode() ?? 0);
+          }
+        }
         return hash;
       }
     }

@@ -164,8 +164,8 @@ namespace SV2Client
             var bitsToSkip = IPV4Address.GetHostMaskBitCount(this.HostMask);
             var firstNetworkAddress = this.FirstAddress.IntegerValue & ~(this.HostMask);
             var lastNetworkAddress = this.LastAddress.IntegerValue & ~(this.HostMask);
-            var skippedBits = firstNetworkAddress >> bitsToSkip;
-            var hostAddressesBetweenFirstAndLast = ((lastNetworkAddress >> bitsToSkip) - skippedBits + 1) * 2; // x 2 because each subnet will be composed of two addresses
+            var skippedBits = firstNetworkAddress >>> bitsToSkip;
+            var hostAddressesBetweenFirstAndLast = ((lastNetworkAddress >>> bitsToSkip) - skippedBits + 1) * 2; // x 2 because each subnet will be composed of two addresses
             var tweak = 0;
 
             if (this.FirstAddress.IntegerValue != firstNetworkAddress)

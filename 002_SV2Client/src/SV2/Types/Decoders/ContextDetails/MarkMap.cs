@@ -82,7 +82,7 @@ namespace SV2.Types.Decoder.ContextDetails
         public override int GetHashCode()
         {
             var builder = new HashCodeBuilder();
-            foreach (KeyValuePair<string, ulong> kvp in this)
+            foreach (KeyValuePair<string, ulong> kvp in this.OrderBy(kvp => kvp.Key, StringComparer.Ordinal))
             {
                 builder.Add(kvp.Key.GetHashCode());
                 builder.Add(kvp.Value.GetHashCode());
