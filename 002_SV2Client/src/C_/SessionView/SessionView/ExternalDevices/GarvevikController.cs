@@ -50,7 +50,7 @@ namespace SV2Client
         {
             using (var scope = IoCContainer.Instance.BeginLifetimeScope())
             {
-                if (!IsPasswordSet)
+                if (string.IsNullOrWhiteSpace(password))
                 {
                     return null;
                 }
