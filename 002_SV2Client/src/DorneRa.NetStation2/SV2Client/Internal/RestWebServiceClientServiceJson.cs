@@ -106,6 +106,10 @@ namespace SV2Client.Internal {
 
             requestWatch.Restart();
 
+            if(!Token.IsNullOrEmpty() && client.JsonClient != null) {
+                client.JsonClient.BearerToken = Token;
+            }
+
             try {
                 client.SemaphoreSlim?.Wait();
 
@@ -368,6 +372,10 @@ namespace SV2Client.Internal {
             }
 
             try {
+                if(client.SemaphoreSlim != null) {
+                    await client.SemaphoreSlim.WaitAsync();
+                }
+
                 if(client.DisposeRequested) {
                     return default(TResponse);
                 }
