@@ -39,6 +39,9 @@ namespace SV2Client.Internal {
 
         protected override async Task<TResponse> SendAsync<TResponse>(string method, IReturn<TResponse> requestDto, CancellationToken cancellationToken, TimeSpan? timeout = null) {
             using(var cancellationTaskCompletionSource = CancellationTokenSource.CreateLinkedTokenSource(new[] {cancellationToken})) {
+                if(timeout.HasValue) {
+                    cancellationTaskCompletionSource.CancelAfter(timeout.Value);
+                }
                 try {
                     using(var client = new ProtoBufServiceClient(UriString)) {
                         IDisposable localCert = null;
