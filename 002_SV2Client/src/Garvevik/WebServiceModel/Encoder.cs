@@ -6,7 +6,7 @@ namespace Garvevik.WebServiceModel
 {
     [ProtoContract]
     [Route("/api/context/settings/encoder/default_image", "GET")]
-    public class GetDefaultImage : IReturn<GetDefaultImage>
+    public class GetDefaultImage : IReturn<GetDefaultImageResponse>
     {
     }
 
