@@ -61,6 +61,8 @@ namespace SV2Client.Internal
                   || readResponseTask.IsFaulted)
                   return notFoundEntry;
                 int bytesRead = await readResponseTask.ConfigureAwait(false);
+                if (bytesRead == 0)
+                  return notFoundEntry;
                 totalBytesRead += bytesRead;
               }
               while (totalBytesRead < messageSizeBuffer.Length);
@@ -76,6 +78,8 @@ namespace SV2Client.Internal
                     || readResponseTask.IsFaulted)
                     return notFoundEntry;
                   int bytesRead = await readResponseTask.ConfigureAwait(false);
+                  if (bytesRead == 0)
+                    return notFoundEntry;
                   totalBytesRead += bytesRead;
                 }
                 while (totalBytesRead < messageBuffer.Length);
