@@ -464,13 +464,15 @@ namespace SV2Client.Internal
                             isUnawaitedTasksListEmptyAndAllUnitsRemoved = true;
                         }
                     }
-                    if (disposeCTS != null && !disposeCTS.IsCancellationRequested)
+                    CancellationTokenSource localDisposeCTS = disposeCTS;
+                    if (localDisposeCTS != null && !localDisposeCTS.IsCancellationRequested)
                     {
                         try
                         {
-                            Task.Delay(1000).Wait(disposeCTS.Token);
+                            Task.Delay(1000).Wait(localDisposeCTS.Token);
                         }
                         catch (OperationCanceledException) { }
+                        catch (ObjectDisposedException) { }
                     }
                 }
             });
@@ -511,9 +513,14 @@ namespace SV2Client.Internal
                     detectionDataDictionary.Clear();
                     presenceDataDictionary.Clear();
                     progressQueue.CompleteAdding(); // Complete progressQueue.Dequeue so that monitoringThread can exit
-                    if (disposeCTS != null)
+                    CancellationTokenSource localDisposeCTS = disposeCTS;
+                    if (localDisposeCTS != null)
                     {
-                        disposeCTS.Cancel(); // Signal all tasks to stop so that remaining tasks can just return
+                        try
+                        {
+                            localDisposeCTS.Cancel(); // Signal all tasks to stop so that remaining tasks can just return
+                        }
+                        catch (ObjectDisposedException) { }
                     }
                     monitoringThread.Join();
                     if (disposeCTS != null)
