@@ -45,7 +45,7 @@ namespace SV2.Types
             presetEncodingLevels.Add(Tuple.Create(AspectRatio.Aspect16by10, 768, 480));
             presetEncodingLevels.Add(Tuple.Create(AspectRatio.Aspect16by10, 640, 400));
             presetEncodingLevels.Add(Tuple.Create(AspectRatio.Aspect16by10, 480, 300));
-            presetEncodingLevels.Add(Tuple.Create(AspectRatio.Aspect16by10, 320, 240));
+            presetEncodingLevels.Add(Tuple.Create(AspectRatio.Aspect16by10, 384, 240));
             presetEncodingLevels.Add(Tuple.Create(AspectRatio.Aspect16by10, 240, 150));
         }
 
@@ -268,6 +268,22 @@ namespace SV2.Types
                                     Width = possibleSizesList[count - 1].Item2,
                                     Height = possibleSizesList[count - 1].Item3
                                 });
+                                break;
+                            default:
+                                if (maxLadderStepCount > 6)
+                                {
+                                    foreach (var item in possibleSizesList.Take(maxLadderStepCount - 2))
+                                    {
+                                        selectedLadderSizes.Add(new Size { Width = item.Item2, Height = item.Item3 });
+                                    }
+
+                                    selectedLadderSizes.Add(new Size
+                                    {
+                                        Width = possibleSizesList[count - 1].Item2,
+                                        Height = possibleSizesList[count - 1].Item3
+                                    });
+                                }
+
                                 break;
                         }
                     }
