@@ -457,6 +457,13 @@ namespace SV2.Types
             }
 
 
+            if (video1Captures.Count != video2Captures.Count || audio1Captures.Count != audio2Captures.Count
+                || analogAudio1Captures.Count != analogAudio2Captures.Count || mic1Captures.Count != mic2Captures.Count
+                || analogAudio1Out.Count != analogAudio2Out.Count)
+            {
+                return false;
+            }
+
             //Processor checking
             List<AVProcessor> avProcessors1 = GetModulesOfType<AVProcessor>(p1Clone.Modules); 
             List<AVProcessor> avProcessors2 = GetModulesOfType<AVProcessor>(p2Clone.Modules);
@@ -477,7 +484,7 @@ namespace SV2.Types
                     }
                 }
             }
-            return (avProcessors1.Count == instancesFound.Count);
+            return (avProcessors1.Count == instancesFound.Count && avProcessors2.Count == instancesFound.Count);
         }
 
 
@@ -592,11 +599,12 @@ namespace SV2.Types
                 return false; // This case should never happened unless there is a new input module
             }
 
-            return (instancesFound.Count == inputCount1);
+            return (instancesFound.Count == inputCount1 && inputGroup2.Count() == inputCount1);
         }
 
         private static bool AreProcessorOutputsFunctionallyEqual(IEnumerable<IModule> outputGroup1, IEnumerable<IModule> outputGroup2)
         {
+            if (outputGroup1.Count() != outputGroup2.Count()) return false;
             HashSet<Guid> instancesFound = new HashSet<Guid>(); // To avoid to count twice similar outputs in the two collections
             int outputCount1 = 0;
 
@@ -616,6 +624,7 @@ namespace SV2.Types
                         if (encoder1.Settings == encoder2.Settings && AreEncoderOutputsFunctionallyEqual(encoder1.Outs, encoder2.Outs))
                         {
                             instancesFound.Add(output2.ModuleID);
+                            break;
                         }
                     }
                 }
@@ -627,6 +636,7 @@ namespace SV2.Types
         private static bool AreEncoderOutputsFunctionallyEqual(IEnumerable<IModule> outputGroup1,
             IEnumerable<IModule> outputGroup2)
         {
+            if (outputGroup1.Count() != outputGroup2.Count()) return false;
             HashSet<Guid> instancesFound = new HashSet<Guid>(); // To avoid to count twice similar outputs in the two collections
             int outputCount1 = 0;
 
@@ -1156,7 +1166,7 @@ namespace SV2.Types
             foreach (IModule module in processors)
             {
                 AVProcessor avProcessor = module as AVProcessor;
-                int audioProcessorSources = avProcessor.Ins.Where(m => m is AudioProcessorSource).Count();
+                int audioProcessorSources = avProcessor.Ins?.Where(m => m is AudioProcessorSource).Count() ?? 0;
                 if (audioProcessorSources > 1)
                 {
                     success = false;
@@ -1201,7 +1211,7 @@ namespace SV2.Types
             foreach (IModule module in encoders)
             {
                 Encoder encoder = module as Encoder;
-                IEnumerable<IModule> recorders = encoder.Outs.Where(m => m is Recorder);
+                IEnumerable<IModule> recorders = encoder.Outs?.Where(m => m is Recorder) ?? Enumerable.Empty<IModule>();
                 foreach (IModule recorderModule in recorders)
                 {
                     Recorder recorder = recorderModule as Recorder;
