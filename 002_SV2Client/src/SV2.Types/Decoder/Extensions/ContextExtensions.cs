@@ -75,6 +75,11 @@ namespace SV2.Types.Decoder.Extensions
 
         public static Context UpdateFromAndFillResponse(this Context cache, Context source, MarkMap requestMarkMap)
         {
+            if (cache.Info == null)
+            {
+                cache.Info = new Information();
+            }
+
             if (source.Info?.StaticInformation?.Equals(cache.Info.StaticInformation) == false)
             {
                 cache.IncMark("Info.StaticInformationKey");
@@ -161,7 +166,7 @@ namespace SV2.Types.Decoder.Extensions
 
         public static void IncMark(this Context instance, string markName)
         {
-            instance.MarkMap[markName] = (instance.GetMark(markName) ?? 0) + 1;
+            instance.SetMark(markName, (instance.GetMark(markName) ?? 0) + 1);
         }
 
         public static void Log(this Context dstContext, params string[] messages)
@@ -198,7 +203,7 @@ namespace SV2.Types.Decoder.Extensions
                 cache.SetMark("NewLogsKey", (ulong)startSrc);
 
                 var logs = source.NewLogs;
-                var length = (int)Math.Min(logs.Count(), startSrc - startDst); // how many new log lines
+                var length = (int)Math.Min(Math.Min(logs.Count(), startSrc - startDst), MaxDevCacheLogLines); // how many new log lines
                 
                 var dstLength = Math.Min((cache.NewLogs?.Length ?? 0) + length, MaxDevCacheLogLines);
                 var dst = new LogMessage[dstLength];
