@@ -6,7 +6,7 @@ namespace SV2.Types.Decoder.Extensions
     {
         public static bool PpmCompare(this double left, double right, double tolerance = 0.00025)
         {
-            return Math.Abs(left - right) / Math.Max(left, right) < tolerance;
+            return left == right || Math.Abs(left - right) / Math.Max(Math.Abs(left), Math.Abs(right)) < tolerance;
         }
 
         public static bool PrecisionCompare(this double left, double right, int decimals)
@@ -16,7 +16,7 @@ namespace SV2.Types.Decoder.Extensions
 
         public static bool PpmLessThanCompare(this double left, double right, double tolerance = 0.00025)
         {
-            return (left - right) / Math.Max(left, right) < tolerance;
+            return left == right || (left - right) / Math.Max(Math.Abs(left), Math.Abs(right)) < tolerance;
         }
     }
 }
