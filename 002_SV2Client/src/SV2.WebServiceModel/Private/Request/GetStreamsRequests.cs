@@ -42,6 +42,7 @@ namespace SV2.WebServiceModel.Private
 		public Guid ModuleId { get; set; }
 		[DataMember]
 		public String HDCPVersion { get; set; }
+		[DataMember]
 		public HDCPStreamIDType StreamIDType { get; set; }
 	}
 
