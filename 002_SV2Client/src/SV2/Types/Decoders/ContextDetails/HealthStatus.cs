@@ -38,7 +38,7 @@ namespace SV2.Types.Decoder.ContextDetails
         {
             if (other == null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
-            return Name == other.Name && IsHealthy == other.IsHealthy && Messages.SequenceEqual(other.Messages);
+            return Name == other.Name && IsHealthy == other.IsHealthy && (ReferenceEquals(Messages, other.Messages) || (Messages != null && other.Messages != null && Messages.SequenceEqual(other.Messages)));
         }
 
         public override bool Equals(object obj)
