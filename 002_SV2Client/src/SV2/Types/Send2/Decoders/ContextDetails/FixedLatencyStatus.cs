@@ -41,5 +41,19 @@ namespace SV2.Types.Decoder.ContextDetails
                                                         FixedLatencyUsec == other.FixedLatencyUsec &&
                                                         MinLatencyUsec == other.MinLatencyUsec &&
                                                         MaxLatencyUsec == other.MaxLatencyUsec;
+
+        public override bool Equals(object obj) => Equals(obj as FixedLatencyStatus);
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                var hash = StatusType.GetHashCode();
+                hash = (hash * 397) ^ FixedLatencyUsec.GetHashCode();
+                hash = (hash * 397) ^ MinLatencyUsec.GetHashCode();
+                hash = (hash * 397) ^ MaxLatencyUsec.GetHashCode();
+                return hash;
+            }
+        }
     }
 }
