@@ -95,11 +95,11 @@ namespace Garvevik.Types
 
             if (string.IsNullOrEmpty(FirmwareRevision))
             {
-                areEqual = string.IsNullOrEmpty(other.FirmwareRevision);
+                areEqual = areEqual && string.IsNullOrEmpty(other.FirmwareRevision);
             }
             else
             {
-                areEqual = FirmwareRevision == other.FirmwareRevision;
+                areEqual = areEqual && FirmwareRevision == other.FirmwareRevision;
             }
 
             if (areEqual)
@@ -137,6 +137,8 @@ namespace Garvevik.Types
                 }
             }
            
+            areEqual = areEqual && NetworkStatusByPort.Count == other.NetworkStatusByPort.Count;
+
             if (areEqual)
             {
                 foreach (var networkStatusKeyValue in NetworkStatusByPort)
@@ -466,6 +468,7 @@ namespace Garvevik.Types
                 }
                 else
                 {
+                    areEqual = AllNetworkData.Count == other.AllNetworkData.Count;
                     foreach (var networkStatusKeyValue in AllNetworkData)
                     {
                         NetworkConfigData otherNetworkStatus;
