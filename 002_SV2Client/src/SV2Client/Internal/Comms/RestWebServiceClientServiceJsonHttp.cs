@@ -148,11 +148,11 @@ namespace SV2Client.Internal
             }
             finally
             {
-                client.SemaphoreSlim?.Release();
+                var previousCount = client.SemaphoreSlim?.Release();
 
                 //with shared Client strategy do not dispose the Client, it is done in DisposeClientIfNeeded
                 //but do dispose if no user is specified since in that case the client is not shared/cached
-                if (string.IsNullOrWhiteSpace(UserName) || client.DisposeRequested)
+                if (string.IsNullOrWhiteSpace(UserName) || (client.DisposeRequested && previousCount == MaxConcurrentRequests - 1))
                 {
                     client.Dispose();
                 }
@@ -213,7 +213,10 @@ namespace SV2Client.Internal
                         }
                         else
                         {
-                            client.JsonClient.CancelAsync();
+                            if (string.IsNullOrWhiteSpace(UserName))
+                            {
+                                client.JsonClient.CancelAsync();
+                            }
                             AwaitAndCatcheException(method, task);
                             return default(TResponse);
                         }
@@ -238,11 +241,11 @@ namespace SV2Client.Internal
             }
             finally
             {
-                client.SemaphoreSlim?.Release();
+                var previousCount = client.SemaphoreSlim?.Release();
 
                 //with shared Client strategy do not dispose the Client, it is done in DisposeClientIfNeeded
                 //but do dispose if no user is specified since in that case the client is not shared/cached
-                if (string.IsNullOrWhiteSpace(UserName) || client.DisposeRequested)
+                if (string.IsNullOrWhiteSpace(UserName) || (client.DisposeRequested && previousCount == MaxConcurrentRequests - 1))
                 {
                     client.Dispose();
                 }
@@ -318,6 +321,12 @@ namespace SV2Client.Internal
             {
                 lock (syncLock)
                 {
+                    if (Clients.TryGetValue(key, out var existingClient))
+                    {
+                        localClient.Dispose();
+                        return existingClient;
+                    }
+
                     Clients.Add(key, localClient);
                 }
             }
