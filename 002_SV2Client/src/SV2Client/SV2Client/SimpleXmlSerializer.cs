@@ -139,12 +139,7 @@ namespace Utilities.Internal.Shared
 
 			lock (syncLock)
 			{
-				// Check if we're overwriting
 				FileInfo fileInfo = new FileInfo(file);
-				if (fileInfo.Exists)
-				{
-					fileInfo.Delete();
-				}
 
 				XmlWriterSettings xmlSettings = new XmlWriterSettings();
 				xmlSettings.Encoding = Encoding.UTF8;
@@ -154,16 +149,27 @@ namespace Utilities.Internal.Shared
 				xmlSettings.NewLineChars = Environment.NewLine;
 
 				XmlWriter writer = null;
+				MemoryStream buffer = new MemoryStream();
 				try
 				{
-					writer = XmlWriter.Create(file, xmlSettings);
+					writer = XmlWriter.Create(buffer, xmlSettings);
 					XmlSerializer x = new XmlSerializer(valueToSave.GetType());
 					x.Serialize(writer, valueToSave);
+					writer.Flush();
+
+					// Check if we're overwriting
+					if (fileInfo.Exists)
+					{
+						fileInfo.Delete();
+					}
+
+					File.WriteAllBytes(file, buffer.ToArray());
 				}
 				catch (InvalidOperationException)
 				{
 					// This exception indicates the writing of the object to XML has issues.
-					// No nice way to propogate a cleanup here.
+					// The existing file is left untouched and the caller is told.
+					throw;
 				}
 				finally
 				{
