@@ -116,7 +116,7 @@ namespace SV2.Types
         /// <returns></returns>
         public override int GetHashCode()
         {
-            return this.hash;
+            return this.GetType().GetHashCode();
         }      
 
 
