@@ -33,7 +33,7 @@ namespace SV2.Types
 
         public int GetHashCode(RectangleDouble obj)
         {
-            return obj.GetHashCode();
+            return RoundingEnabled ? 0 : obj.GetHashCode();
         }
     }
 }
