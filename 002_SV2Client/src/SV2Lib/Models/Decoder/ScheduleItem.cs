@@ -108,7 +108,7 @@ namespace SV2.Types.Decoder
 			}
 
 			return (
-				ReferenceEquals(StreamItem, other.StreamItem) &&
+				Equals(StreamItem, other.StreamItem) &&
 				StartInterval == other.StartInterval &&
 				EndInterval == other.EndInterval);
 		}
