@@ -187,7 +187,7 @@ namespace SV2.Types.Decoder
 			//	copy basic settings
 			obj.TextLine = TextLine;
 			obj.TextRect = TextRect?.DeepClone() as Rectangle;
-			obj.BackgroundRect = BackgroundRect;
+			obj.BackgroundRect = BackgroundRect?.DeepClone() as Rectangle;
 			obj.ScrollingSpeed = ScrollingSpeed;
 			obj.TextColor = TextColor?.DeepClone() as ArgbPixel;
 			obj.BackgroundColor = BackgroundColor?.DeepClone() as ArgbPixel;
