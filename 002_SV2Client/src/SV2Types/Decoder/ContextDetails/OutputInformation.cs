@@ -337,7 +337,7 @@ namespace SV2.Types.Decoder.ContextDetails
             obj.AudioOutputType = AudioOutputType;
             obj.HdmiRevision = HdmiRevision;
             obj.VideoMode = VideoMode?.DeepCloneInferred();
-            obj.SupportedVideoParameters = SupportedVideoParameters?.Select( p => p.DeepCloneInferred() );
+            obj.SupportedVideoParameters = SupportedVideoParameters?.Select( p => p.DeepCloneInferred() ).ToList();
             obj.AudioMuted = AudioMuted;
             obj.AudioVolumeLevel = AudioVolumeLevel;
             obj.LatencyMode = LatencyMode;
