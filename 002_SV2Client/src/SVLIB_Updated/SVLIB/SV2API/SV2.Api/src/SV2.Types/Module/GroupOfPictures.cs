@@ -131,10 +131,10 @@ namespace SV2.Types
         {
             unchecked
             {
-                var hash = IFrameInterval.GetHashCode();
+                var hash = 0;
                 hash = ((hash << 2) | (hash >> 30)) + TemporalIFrameInterval.GetHashCode();
 
-                if (TemporalIFrameInterval > 0)
+                if (TemporalIFrameInterval == 0)
                 {
                     hash = ((hash << 2) | (hash >> 30)) + PFrameInterval.GetHashCode();
                     hash = ((hash << 2) | (hash >> 30)) + IFrameInterval.GetHashCode();
