@@ -95,7 +95,10 @@ namespace SV2.Types
       return
         Uuid == other.Uuid &
         IsLinked == other.IsLinked &
-        Name == other.Name;
+        Name == other.Name &
+        ProductName == other.ProductName &
+        IPAddress == other.IPAddress &
+        IsInEmergency == other.IsInEmergency;
     }
 
     public override int GetHashCode()
@@ -122,6 +125,9 @@ namespace SV2.Types
       obj.Uuid = this.Uuid;
       obj.IsLinked = this.IsLinked;
       obj.Name = this.Name;
+      obj.ProductName = this.ProductName;
+      obj.IPAddress = this.IPAddress;
+      obj.IsInEmergency = this.IsInEmergency;
 
       return obj;
     }
