@@ -335,6 +335,11 @@ namespace SV2.Types
             var downstreamUniIn = downstreamModule as IInModule;
             if (downstreamUniIn != null) {
                 if (downstreamUniIn.In != null) {
+                    if (upstreamUniOut != null) {
+                        upstreamUniOut.Out = null;
+                    } else {
+                        (upstreamModule as IOutModules)?.Outs.Remove(downstreamModule);
+                    }
                     throw new InvalidOperationException(string.Format("Downstream {0} #{1} already has {2} #{3} connected to its input. Disconnect before attempting to connect {4} # {5}.",
                         downstreamUniIn.GetType().Name, downstreamUniIn.ModuleID, downstreamUniIn.In.GetType().Name, downstreamUniIn.In.ModuleID, upstreamModule.GetType().Name, upstreamModule.ModuleID));
                 }
