@@ -110,7 +110,7 @@ namespace SV2.Types.Decoder
 			if( ( this.RoutingScheme == SV2.Types.RoutingScheme.Multicast ) &&
 				( this.RoutingScheme == other.RoutingScheme ) )
 			{
-				result = this.SuggestedMulticastAddress == other.SuggestedMulticastAddress;
+				result = result && ( this.SuggestedMulticastAddress == other.SuggestedMulticastAddress );
 			}
 			return result;
 		}
