@@ -100,7 +100,11 @@ namespace Garvevik.Types
 
             if (InfoByStreamId != null)
             {
-                hash = hash * 23 + InfoByStreamId.GetHashCode();
+                foreach (var decodingInfo in InfoByStreamId)
+                {
+                    hash = hash * 23 + decodingInfo.Key.GetHashCode();
+                    hash = hash * 23 + (decodingInfo.Value != null ? decodingInfo.Value.GetHashCode() : 0);
+                }
             }
 
             return hash;
