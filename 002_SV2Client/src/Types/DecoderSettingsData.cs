@@ -96,8 +96,8 @@ namespace Garvevik.Types
                 hash = hash * 23 + DecoderVideoOut.GetHashCode();
             }
 
-            hash = hash * 23 + StreamDataByStreamId.GetHashCode();
-            hash = hash * 23 + ActionByStreamId.GetHashCode();
+            hash = hash * 23 + StreamDataByStreamId.Count.GetHashCode();
+            hash = hash * 23 + ActionByStreamId.Count.GetHashCode();
             hash = hash * 23 + EnableFailsafe.GetHashCode();
             if (EnableFailsafe)
             {
