@@ -84,11 +84,11 @@ namespace SV2.Types
             {
                 isEqual = this.TransportStreamProperties.Equals(other.TransportStreamProperties);
             }
-            else if (isEqual && (!ReferenceEquals(this.RtpStreamProperties, null)))
+            if (isEqual && (!ReferenceEquals(this.RtpStreamProperties, null)))
             {
                 isEqual = this.RtpStreamProperties.Equals(other.RtpStreamProperties);
             }
-            else if (isEqual && (!ReferenceEquals(this.SdiStreamIpConfiguration, null)))
+            if (isEqual && (!ReferenceEquals(this.SdiStreamIpConfiguration, null)))
             {
                 isEqual = this.SdiStreamIpConfiguration.Equals(other.SdiStreamIpConfiguration);
             }
