@@ -204,7 +204,7 @@ namespace SV2.Types
 
                     if (this.AudioInputType == AudioSignalType.Analog)
                     {
-                        foreach (AudioSamplingFormat format in this.SupportedAudioSamplingFormats)
+                        foreach (AudioSamplingFormat format in this.SupportedAudioSamplingFormats ?? new AudioSamplingFormat[0])
                         {
                             formatHash = ((formatHash << 2) | (formatHash >> 30)) + format.GetHashCode();
                         }
@@ -216,7 +216,7 @@ namespace SV2.Types
                 }
 
                 hash = ((hash << 2) | (hash >> 30))
-                    + (this.AVSupport.HasFlag(AVCombination.Audio) && this.IsAudioSignalPresent ? this.IsAudioSignalCompatible.GetHashCode() : 0);
+                    + (this.AVSupport.HasFlag(AVCombination.Audio) && this.IsAudioSignalPresent && this.AudioInputType != AudioSignalType.Analog ? this.IsAudioSignalCompatible.GetHashCode() : 0);
                 hash = ((hash << 2) | (hash >> 30)) + videoHash;
                 hash = ((hash << 2) | (hash >> 30)) + audioHash;
                 hash = ((hash << 2) | (hash >> 30)) + audioInputType;
