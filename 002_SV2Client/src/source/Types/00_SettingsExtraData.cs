@@ -148,7 +148,27 @@ namespace SV2.Types
 				return null;
 			}
 
+			obj.NetworkShareCredentials = CloneCredentials(NetworkShareCredentials);
+			obj.RtmpStreamCredentials = CloneCredentials(RtmpStreamCredentials);
+			obj.StreamCredentials = CloneCredentials(StreamCredentials);
+
 			return obj;
+		}
+
+		private static Dictionary<string, Credentials> CloneCredentials(Dictionary<string, Credentials> source)
+		{
+			if (source == null)
+			{
+				return null;
+			}
+
+			Dictionary<string, Credentials> result = new Dictionary<string, Credentials>(source.Comparer);
+			foreach (KeyValuePair<string, Credentials> kvp in source)
+			{
+				result.Add(kvp.Key, kvp.Value?.DeepClone() as Credentials);
+			}
+
+			return result;
 		}
 		#endregion
 		#endregion
