@@ -183,11 +183,11 @@ namespace SV2.Types
 
             if (AVSupport.HasFlag(AVCombination.Video))
             {
-                hashCode = ((hashCode << 2) | (hashCode >> 30)) + Label.GetHashCode();
+                hashCode = ((hashCode << 2) | (hashCode >> 30)) + (Label?.GetHashCode() ?? 0);
                 hashCode = ((hashCode << 2) | (hashCode >> 30)) + MonitorIsPresent.GetHashCode();
-                hashCode = ((hashCode << 2) | (hashCode >> 30)) + Manufacturer.GetHashCode();
-                hashCode = ((hashCode << 2) | (hashCode >> 30)) + Model.GetHashCode();
-                hashCode = ((hashCode << 2) | (hashCode >> 30)) + HdmiRevision.GetHashCode();
+                hashCode = ((hashCode << 2) | (hashCode >> 30)) + (Manufacturer?.GetHashCode() ?? 0);
+                hashCode = ((hashCode << 2) | (hashCode >> 30)) + (Model?.GetHashCode() ?? 0);
+                hashCode = ((hashCode << 2) | (hashCode >> 30)) + (HdmiRevision?.GetHashCode() ?? 0);
                 if (VideoMode != null)
                     hashCode = ((hashCode << 2) | (hashCode >> 30)) + VideoMode.GetHashCode();
             }
@@ -219,6 +219,7 @@ namespace SV2.Types
             obj.MonitorIsPresent = MonitorIsPresent;
             obj.Manufacturer = Manufacturer;
             obj.Model = Model;
+            obj.IsHDCPCapable = IsHDCPCapable;
             obj.HdmiRevision = HdmiRevision;
             obj.VideoMode = VideoMode?.DeepClone() as VideoMode;
             return obj;
