@@ -142,9 +142,9 @@ namespace SV2Client.Internal {
                     throw;
                 }
             } finally {
-                client.SemaphoreSlim?.Release();
+                var previousCount = client.SemaphoreSlim?.Release();
 
-                if(string.IsNullOrWhiteSpace(UserName) || client.DisposeRequested) {
+                if(string.IsNullOrWhiteSpace(UserName) || (client.DisposeRequested && previousCount == MaxConcurrentRequests - 1)) {
                     client.Dispose();
                 }
 
@@ -231,9 +231,9 @@ namespace SV2Client.Internal {
                     throw;
                 }
             } finally {
-                client.SemaphoreSlim?.Release();
+                var previousCount = client.SemaphoreSlim?.Release();
 
-                if(string.IsNullOrWhiteSpace(UserName) || client.DisposeRequested) {
+                if(string.IsNullOrWhiteSpace(UserName) || (client.DisposeRequested && previousCount == MaxConcurrentRequests - 1)) {
                     client.Dispose();
                 }
 
@@ -398,9 +398,9 @@ namespace SV2Client.Internal {
             } catch(Exception e) when (HandleWebServiceException("PostFileWithRequest", e)) {
                 throw;
             } finally {
-                client.SemaphoreSlim?.Release();
+                var previousCount = client.SemaphoreSlim?.Release();
 
-                if(string.IsNullOrWhiteSpace(UserName) || client.DisposeRequested) {
+                if(string.IsNullOrWhiteSpace(UserName) || (client.DisposeRequested && previousCount == MaxConcurrentRequests - 1)) {
                     client.Dispose();
                 }
             }
