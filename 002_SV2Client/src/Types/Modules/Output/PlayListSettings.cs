@@ -39,7 +39,7 @@ namespace SV2.Types.Decoder
 			return true;
 		}
 
-		public override int GetHashCode() => hash;
+		public override int GetHashCode() => GetType().GetHashCode();
 
 		public override string ToString() => string.Empty;
 		#endregion

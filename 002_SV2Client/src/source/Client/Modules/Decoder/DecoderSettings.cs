@@ -98,7 +98,7 @@ namespace SV2.Types.Decoder
         /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
         public override int GetHashCode()
         {
-            return this.hash;
+            return this.GetType().GetHashCode();
         }
 
         /// <summary>
