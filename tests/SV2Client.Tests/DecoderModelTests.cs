@@ -120,6 +120,9 @@ namespace SV2Client.Tests
             Assert.False(new PipelineEqualityComparer().Equals(pipeline, clone));
             Assert.True(pruning.Equals(pipeline, clone));
             Assert.Equal(7, clone.Modules.Count); // the comparer prunes a copy
+
+            var scheduler = new StreamScheduler { ScheduleList = { new ScheduleItem { StreamItem = new PlayList(), EndInterval = TimeSpan.FromHours(1) } } };
+            Assert.Equal(scheduler, scheduler.DeepClone());
         }
 
         private static Context DeviceContext(ulong boot, ulong settingsMark, string name) => new Context
@@ -172,6 +175,10 @@ namespace SV2Client.Tests
             Assert.Equal(2UL, response.GetMark(MarkMap.SettingsKey));
             Assert.Equal(2UL, cache.GetMark(MarkMap.SettingsKey));
             Assert.Equal(1UL, requestMarks[MarkMap.SettingsKey]);
+
+            var fresh = new Context().UpdateFromAndFillResponse(DeviceContext(1, 1, "first"), new MarkMap());
+            Assert.Equal("S-1", fresh.Info.StaticInformation.SerialNumber);
+            Assert.Equal("first", fresh.Settings.FriendlyName);
         }
 
         [Fact]
@@ -191,6 +198,16 @@ namespace SV2Client.Tests
             var reader = new Context();
             reader.UpdateFrom(cache);
             Assert.Equal(cache.NewLogs.Select(l => l.Message), reader.NewLogs.Select(l => l.Message));
+
+            var burst = new Context
+            {
+                MarkMap = new MarkMap { [MarkMap.NewLogsKey] = 1500 },
+                NewLogs = Enumerable.Range(0, 1500).Select(i => new LogMessage { Message = "burst " + i }).ToArray()
+            };
+            var late = new Context();
+            late.UpdateFrom(burst);
+            Assert.Equal(ContextExtensions.MaxDevCacheLogLines, late.NewLogs.Length);
+            Assert.Equal("burst 500", late.NewLogs.First().Message);
         }
 
         [Fact]
@@ -215,6 +232,10 @@ namespace SV2Client.Tests
             Assert.Equal("rtp", StreamingProtocol.RTP.ToScheme());
             Assert.Equal(StreamingProtocol.MPEG2TS, ts.Uri.Scheme.ToStreamingProtocol());
             Assert.Equal(StreamingProtocol.RTSP, "RTSP".ToStreamingProtocol());
+
+            NetReceiverSettingsRTSP Multicast(string uri) =>
+                new NetReceiverSettingsRTSP { Uri = new Uri(uri), RoutingScheme = SV2.Types.RoutingScheme.Multicast };
+            Assert.NotEqual(Multicast("rtsp://127.0.0.1/a"), Multicast("rtsp://127.0.0.1/b"));
         }
 
         [Fact]

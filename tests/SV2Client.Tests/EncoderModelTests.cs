@@ -60,6 +60,25 @@ namespace SV2Client.Tests
 
             Assert.True(pipeline.IsFunctionnallyEquals(other));
             Assert.False(pipeline.IsFunctionnallyEquals(BuildPipeline(554)));
+
+            // The other pipeline streams once more from the same processor
+            var encoder = new Encoder();
+            var streamer = new Streamer<RTSPSettings>();
+            streamer.Settings.RTSPPort = 554;
+            other.Modules.AddRange(new IModule[] { encoder, streamer });
+            other.Connect(other.Modules.OfType<AVProcessor>().Single(), encoder);
+            other.Connect(encoder, streamer);
+            Assert.False(pipeline.IsFunctionnallyEquals(other));
+        }
+
+        [Fact]
+        public void Validate_ReportsNullModuleCollections()
+        {
+            var pipeline = BuildPipeline();
+            pipeline.Modules.OfType<AVProcessor>().Single().Ins = null;
+            pipeline.Modules.OfType<Encoder>().Single().Outs = null;
+
+            Assert.Equal(2, pipeline.Validate(false).Count(v => v.Rule == PipelineRule.NoNullModuleCollection));
         }
 
         [Fact]
@@ -70,6 +89,11 @@ namespace SV2Client.Tests
             var capture = pipeline.Modules.OfType<VideoCapture>().Single();
             var source = pipeline.Modules.OfType<VideoProcessorSource>().Single();
             Assert.Throws<ArgumentException>(() => pipeline.Connect(capture, processor));
+            var second = new VideoCapture { PortIndex = 1 };
+            pipeline.Modules.Add(second);
+            Assert.Throws<InvalidOperationException>(() => pipeline.Connect(second, source)); // its input is taken
+            Assert.Empty(second.Outs);
+            pipeline.Modules.Remove(second);
 
             var dangling = new Encoder();
             pipeline.Modules.Add(dangling);
@@ -121,6 +145,10 @@ namespace SV2Client.Tests
             Assert.Equal(new[] { 5000000, 2417000, 432000 }, levels.Select(l => l.VideoBitRate));
             Assert.Equal(new[] { 0, 1, 2 }, levels.Select(l => l.LadderIndex));
             Assert.All(levels, l => Assert.Equal(3, l.LadderCount));
+
+            var wide = new Size { Width = 2560, Height = 1600 };
+            Assert.Equal(7, HLSLadderLevelsHelper.BuildLadderSizes(7, wide).Select(s => s.Height).Distinct().Count());
+            Assert.Contains(HLSLadderLevelsHelper.BuildLadderSizes(9, wide), s => s.Width == 384 && s.Height == 240); // 16:10
         }
 
         [Theory]

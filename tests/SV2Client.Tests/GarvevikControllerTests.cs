@@ -23,6 +23,7 @@ namespace SV2Client.Tests
         [Theory]
         [InlineData("admin", null, true)] // the monitor's password
         [InlineData("admin", "wrong", false)] // the overload taking a password: 401
+        [InlineData(null, "admin", true)] // the overload taking a password, none set on the monitor
         [InlineData(null, null, null)] // no password set
         public async Task GetUserPrivileges_AdminWithThePassword_NotAdminWhenRefused_NullWithoutPassword(string password, string givenPassword, bool? isAdmin)
         {

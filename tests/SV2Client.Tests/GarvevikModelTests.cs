@@ -79,6 +79,7 @@ namespace SV2Client.Tests
             var endBack = RoundTrip(end);
             AssertSameResults(end.Results, endBack.Results);
             Assert.Equal(end.ContextData.Settings, endBack.ContextData.Settings);
+            Assert.NotEqual(new DeviceInfoData { DeviceType = SV2.Types.DeviceType.Encoder }, new DeviceInfoData());
 
             var deleted = RoundTrip(new DeleteFilesResponse { Results = Results() });
             AssertSameResults(Results(), deleted.Results);

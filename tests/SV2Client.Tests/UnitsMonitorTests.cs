@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using SV2Client;
@@ -54,15 +56,18 @@ namespace SV2Client.Tests
         [Theory]
         [InlineData(null, "198.51.100.1", UnitDiscoveryState.NoUnitFound)] // RFC 5737: no host holds it
         [InlineData(null, "127.0.0.13", UnitDiscoveryState.NoUnitFoundButAddressInUse)] // no unit, but the address answers ping
+        [InlineData("closing", "127.0.0.17", UnitDiscoveryState.NoUnitFoundButAddressInUse)] // TCP 13000 closes without an answer
         [InlineData("SV2Dec", "127.0.0.14", UnitDiscoveryState.FoundIncompatibleUnit)] // a decoder answers the request for an encoder
         [InlineData("SV2", "127.0.0.15", UnitDiscoveryState.FoundValidUnit)]
         public async Task TryAddUnitWithOutcome_TellsWhatAnsweredAtTheAddress(string family, string address, UnitDiscoveryState expected)
         {
             int host = int.Parse(address.Split('.')[3]);
-            using (var unit = family == null ? null : StartUnit(family, host))
+            using (var unit = family == null || family == "closing" ? null : StartUnit(family, host))
+            using (var closing = family == "closing" ? CloseAfterTheRequest(address) : null)
             using (var monitor = new UnitsMonitor())
             {
-                var outcome = await monitor.TryAddUnitWithOutcomeAsync(UnitURN.SV2, new UnitUri($"http://{address}:{18000 + host}/"), None);
+                var outcome = await monitor.TryAddUnitWithOutcomeAsync(UnitURN.SV2, new UnitUri($"http://{address}:{18000 + host}/"), None)
+                    .WaitAsync(TimeSpan.FromSeconds(30));
 
                 Assert.Equal(expected, outcome);
                 Assert.Equal(expected == UnitDiscoveryState.FoundValidUnit ? 1 : 0, monitor.Units.Length);
@@ -214,6 +219,21 @@ namespace SV2Client.Tests
             var unit = new StandInUnit(StandInUnit.Families[family], $"uuid-{family}-{host}", $"127.0.0.{host}", 18000 + host);
             unit.Start();
             return unit;
+        }
+
+        // Takes the contact request on TCP 13000, then closes the connection before the length of an answer.
+        private static TcpListener CloseAfterTheRequest(string address)
+        {
+            var listener = new TcpListener(IPAddress.Parse(address), 13000);
+            listener.Start();
+            _ = Task.Run(async () =>
+            {
+                using (var client = await listener.AcceptTcpClientAsync())
+                {
+                    await client.GetStream().ReadAsync(new byte[64]);
+                }
+            });
+            return listener;
         }
 
         private static UnitUri UriOf(StandInUnit unit) => new UnitUri(unit.HttpUri.ToString());

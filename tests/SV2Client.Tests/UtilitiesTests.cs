@@ -200,6 +200,8 @@ namespace SV2Client.Tests
                 Assert.Null(SimpleXmlSerializer.Load(file, typeof(Mode)));
                 SimpleXmlSerializer.Save(new FixedVideoModeList<Mode>.ModeList { Modes = new[] { new Mode { Width = 1920 } } }, file);
                 Assert.Equal(1920, Assert.Single(new FixedVideoModeList<Mode>(file).VideoModes).Width);
+                Assert.Throws<InvalidOperationException>(() => SimpleXmlSerializer.Save(Tuple.Create(1), file)); // no parameterless constructor
+                Assert.Equal(1920, Assert.Single(new FixedVideoModeList<Mode>(file).VideoModes).Width);
                 File.WriteAllText(file, "<Mode><Width>");
                 Assert.Null(SimpleXmlSerializer.Load(file, typeof(Mode)));
                 Assert.Null(SimpleXmlSerializer.Load(new MemoryStream(new byte[] { 1, 2, 3 }), typeof(Mode)));

@@ -52,6 +52,7 @@ namespace SV2Client.Tests
 
             Assert.Equal(request.Settings, back.Settings);
             Assert.Equal(request.ExtraData, back.ExtraData);
+            Assert.Equal(request.ExtraData, request.ExtraData.DeepClone());
         }
 
         [Fact]
