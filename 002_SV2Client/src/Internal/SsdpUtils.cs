@@ -11,7 +11,7 @@ namespace SV2Client.Internal
   internal static class SsdpUtils
   {
     private const string MulticastHost = "239.255.255.250:1900";
-    private const int UnicastPort = 11900;
+    public const int UnicastPort = 11900;
 
     /// <summary>
     /// Creates an M-SEARCH request for units of the given type.

@@ -36,7 +36,7 @@ namespace SV2Client.Internal
           using (TcpClient tcpClient = new TcpClient())
           {
             UnitPresenceEntry notFoundEntry = new UnitPresenceEntry(unitTypeUrn, isReachable, uri, uuid);
-            var connectTask = tcpClient.ConnectAsync(uri.Primary.Host, 13000);
+            var connectTask = tcpClient.ConnectAsync(uri.Primary.Host, TcpMonitorDefinitions.PortNumber);
             if (cancellationTaskCompletionSource.Task == await Task.WhenAny(connectTask, cancellationTaskCompletionSource.Task).ConfigureAwait(false)
               || connectTask.IsFaulted)
               return notFoundEntry;

@@ -1,7 +1,6 @@
 using PELVELIN.SSDP;
 using SV2Client.Shared;
 using System;
-using System.Globalization;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
@@ -37,7 +36,7 @@ namespace SV2Client.Internal
           AddressFamily addressFamily = uri.Primary.Host.ToString().Contains("[") ? AddressFamily.InterNetworkV6 : AddressFamily.InterNetwork;
           using (UdpClient client = new UdpClient(addressFamily))
           {
-            client.Connect(uri.Primary.Host, int.Parse("11900", CultureInfo.InvariantCulture));
+            client.Connect(uri.Primary.Host, SsdpUtils.UnicastPort);
             // Since UDP is 'best effort', we'll try to send the unicast SSDP message a few times just to make
             // sure it was sent.
             for (int i = 0; i < 3; i++)
