@@ -121,7 +121,8 @@ namespace SV2Client.Tests
             Assert.True(pruning.Equals(pipeline, clone));
             Assert.Equal(7, clone.Modules.Count); // the comparer prunes a copy
 
-            var scheduler = new StreamScheduler { ScheduleList = { new ScheduleItem { StreamItem = new PlayList(), EndInterval = TimeSpan.FromHours(1) } } };
+            var playList = new PlayList { PlaylistEntries = { new PlayListItem { StreamContent = NetReceiver<NetReceiverSettingsRTSP>.Create(new NetReceiverSettingsRTSP { Uri = new Uri("rtsp://127.0.0.1/live") }) } } };
+            var scheduler = new StreamScheduler { ScheduleList = { new ScheduleItem { StreamItem = playList, EndInterval = TimeSpan.FromHours(1) } } };
             Assert.Equal(scheduler, scheduler.DeepClone());
         }
 

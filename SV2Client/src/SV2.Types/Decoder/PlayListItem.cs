@@ -40,7 +40,7 @@ namespace SV2.Types.Decoder
 				return true;
 			if (GetType() != other.GetType())
 				return false;
-			return ReferenceEquals(StreamContent, other.StreamContent)
+			return Equals(StreamContent, other.StreamContent)
 				&& Duration == other.Duration;
 		}
 		public override int GetHashCode()
