@@ -12,14 +12,14 @@ namespace PELVELIN.SSDP
         public Uri Uri { get; set; }
         public IEnumerable<Tuple<IPAddress, int>> ListOfAddressAndAge { get; set; }
 
-        public static bool operator ==(Device right, Device left)
+        public static bool operator ==(Device left, Device right)
         {
-            return right?.Equals(left) ?? left is null;
+            return left?.Equals(right) ?? right is null;
         }
 
-        public static bool operator !=(Device right, Device left)
+        public static bool operator !=(Device left, Device right)
         {
-            return !(right == left);
+            return !(left == right);
         }
 
         public override bool Equals(object obj)

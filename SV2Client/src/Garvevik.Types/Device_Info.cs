@@ -469,12 +469,12 @@ namespace Garvevik.Types
                 else
                 {
                     areEqual = AllNetworkData.Count == other.AllNetworkData.Count;
-                    foreach (var networkStatusKeyValue in AllNetworkData)
+                    foreach (var networkConfigKeyValue in AllNetworkData)
                     {
-                        NetworkConfigData otherNetworkStatus;
-                        if (other.AllNetworkData.TryGetValue(networkStatusKeyValue.Key, out otherNetworkStatus))
+                        NetworkConfigData otherNetworkConfig;
+                        if (other.AllNetworkData.TryGetValue(networkConfigKeyValue.Key, out otherNetworkConfig))
                         {
-                            if (networkStatusKeyValue.Value != otherNetworkStatus)
+                            if (networkConfigKeyValue.Value != otherNetworkConfig)
                             {
                                 areEqual = false;
                                 break;

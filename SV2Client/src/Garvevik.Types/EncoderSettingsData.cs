@@ -173,11 +173,11 @@ namespace Garvevik.Types
         {
             var builder = new StringBuilder();
 
-            const string notNull = "null";
+            const string nullString = "null";
             builder.Append(base.ToString());
 
             builder.AppendLine("CaptureData:");
-            builder.Append(CaptureData != null ? CaptureData.ToString() : notNull);
+            builder.Append(CaptureData != null ? CaptureData.ToString() : nullString);
 
             builder.Append("HdmiInEdid: ");
             if (HdmiInEdid == null || (HdmiInEdid != null && HdmiInEdid.Length == 0))
@@ -193,25 +193,25 @@ namespace Garvevik.Types
             }
             builder.AppendLine();
 
-            builder.Append("DefaultBitmapPath: ").AppendLine(DefaultBitmapPath != null ? DefaultBitmapPath : notNull);
+            builder.Append("DefaultBitmapPath: ").AppendLine(DefaultBitmapPath != null ? DefaultBitmapPath : nullString);
 
             builder.AppendLine("EncoderVideoOut:");
-            builder.Append(EncoderVideoOut != null ? EncoderVideoOut.ToString() : notNull);
+            builder.Append(EncoderVideoOut != null ? EncoderVideoOut.ToString() : nullString);
 
             builder.AppendLine("Multicast:");
-            builder.Append(Multicast != null ? Multicast.ToString() : notNull);
+            builder.Append(Multicast != null ? Multicast.ToString() : nullString);
 
             builder.AppendLine("EncodingData:");
-            builder.Append(EncodingData != null ? EncodingData.ToString() : notNull);
+            builder.Append(EncodingData != null ? EncodingData.ToString() : nullString);
 
             builder.AppendLine("RTSP:");
-            builder.Append(RTSP != null ? RTSP.ToString() : notNull);
+            builder.Append(RTSP != null ? RTSP.ToString() : nullString);
 
             builder.Append("Action: ").AppendLine(Action.ToString());
 
-            builder.Append("Recording: ").AppendLine(Recording != null ? Recording.ToString() : notNull);
+            builder.Append("Recording: ").AppendLine(Recording != null ? Recording.ToString() : nullString);
 
-            builder.Append("Rs232: ").AppendLine(RS232 != null ? RS232.ToString() : notNull);
+            builder.Append("Rs232: ").AppendLine(RS232 != null ? RS232.ToString() : nullString);
 
             return builder.ToString();
         }

@@ -102,15 +102,15 @@ namespace Garvevik.Types
         public override string ToString()
         {
             var builder = new StringBuilder();
-            const string notNull = "null";
+            const string nullString = "null";
             builder.Append("FrameSizeOrigin: ").AppendLine(FrameSizeOrigin.ToString());
-            builder.Append("FrameSize: ").Append(FrameSize != null ? FrameSize.ToString() : notNull);
+            builder.Append("FrameSize: ").Append(FrameSize != null ? FrameSize.ToString() : nullString);
             builder.Append("TargetBitrate: ").AppendLine(TargetBitrate.ToString());
             builder.Append("Preset: ").AppendLine(Preset.ToString());
             builder.Append("GroupOfPictures: ").AppendLine();
-            builder.Append(Gop != null ? Gop.ToString() : notNull);
+            builder.Append(Gop != null ? Gop.ToString() : nullString);
             builder.AppendLine("RateControl:");
-            builder.Append(RateControl != null ? RateControl.ToString() : notNull);
+            builder.Append(RateControl != null ? RateControl.ToString() : nullString);
 
             return builder.ToString();
         }

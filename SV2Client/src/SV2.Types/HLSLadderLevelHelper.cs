@@ -317,12 +317,12 @@ namespace SV2.Types
         /// <returns>Calculated bit rate</returns>
         private static int GetBitRate(Size sourceVideoSize, Size videoSize, uint sourceBitRate)
         {
-            double audioBitRate = (uint)(sourceBitRate / 1.075);
-            uint videoBitRate = sourceBitRate - (uint)audioBitRate;
+            double videoBitRate = (uint)(sourceBitRate / 1.075);
+            uint audioBitRate = sourceBitRate - (uint)videoBitRate;
 
-            return (int)(Math.Ceiling(((((uint)((audioBitRate / (sourceVideoSize.Width * sourceVideoSize.Height))
+            return (int)(Math.Ceiling(((((uint)((videoBitRate / (sourceVideoSize.Width * sourceVideoSize.Height))
                                                 *videoSize.Height * videoSize.Width))
-                                        + videoBitRate) / 1000.0d)) * 1000);
+                                        + audioBitRate) / 1000.0d)) * 1000);
         }
 
         /// <summary>

@@ -121,7 +121,7 @@ namespace SV2.Types
 			var srtStreamer = module as Streamer<SRTSettings>;
 			var rtmpStreamer = module as Streamer<RTMPSettings>;
 			var rtpStreamer = module as Streamer<RTPSettings>;
-			var rtspSteamer = module as Streamer<RTSPSettings>;
+			var rtspStreamer = module as Streamer<RTSPSettings>;
 			var hlsStreamer = module as Streamer<HLSSettings>;
 
 			if (tsStreamer != null)
@@ -140,9 +140,9 @@ namespace SV2.Types
 			{
 				return rtpStreamer.Settings;
 			}
-			if (rtspSteamer != null)
+			if (rtspStreamer != null)
 			{
-				return rtspSteamer.Settings;
+				return rtspStreamer.Settings;
 			}
 			if (hlsStreamer != null)
 			{

@@ -105,13 +105,13 @@ namespace SV2Client
       if (sv2Context != null) {
         cloned = sv2Context.DeepClone();
       } else {
-        var mv2Context = obj as Garvevik.Types.IDeepCloneable;
-        if (mv2Context != null) {
-          cloned = mv2Context.DeepClone();
+        var garvevikContext = obj as Garvevik.Types.IDeepCloneable;
+        if (garvevikContext != null) {
+          cloned = garvevikContext.DeepClone();
         } else {
-          var mxvContext = obj as Zenrera.Types.IDeepCloneable;
-          if (mxvContext != null) {
-            cloned = mxvContext.DeepClone();
+          var zenreraContext = obj as Zenrera.Types.IDeepCloneable;
+          if (zenreraContext != null) {
+            cloned = zenreraContext.DeepClone();
           } else {
             throw new ArgumentException("Unexpected unclonable element.");
           }

@@ -74,7 +74,7 @@ namespace SV2Client
                 {
                     if ((uint)value.IntegerValue < (uint)firstAddress.IntegerValue)
                     {
-                        throw new ArgumentException("Address is less than LastAddress", nameof(this.FirstAddress));
+                        throw new ArgumentException("Address is less than FirstAddress", nameof(this.LastAddress));
                     }
 
                     this.lastAddress = new IPV4Address(value.IntegerValue);

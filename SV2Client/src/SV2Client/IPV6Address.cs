@@ -18,7 +18,7 @@ namespace SV2Client
         {
             if (ushorts.Length != 8) 
             {
-                throw new ArgumentException("Short array must be exactly 8 short long", "shorts");
+                throw new ArgumentException("Short array must be exactly 8 short long", nameof(ushorts));
             }
             this.address = ushorts.Clone() as ushort[];
         }

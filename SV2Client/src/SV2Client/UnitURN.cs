@@ -9,13 +9,13 @@ namespace SV2Client
       get { return new List<string> { SV2, Garvevik1, SV2Dec, ZenreRaEn }; }
     }
 
-    public static void Override(string garvevik1URN, string sv2URN, string sv2URNv1, string sv2Dec, string xvumURN)
+    public static void Override(string garvevik1URN, string sv2URN, string sv2URNv1, string sv2Dec, string zenreRaEnURN)
     {
       UnitURN.Garvevik1 = garvevik1URN;
       UnitURN.SV2 = sv2URN;
       UnitURN.SV2v1 = sv2URNv1;
       UnitURN.SV2Dec = sv2Dec;
-      UnitURN.ZenreRaEn = xvumURN;
+      UnitURN.ZenreRaEn = zenreRaEnURN;
     }
 
     // URN of V2 devices that don't support new protocol

@@ -15,7 +15,7 @@ namespace SV2Client
     {
         private static readonly ILogger Log = LoggerManager.GetLogger(typeof(UnitWakeOnLAN));
 
-        private static readonly int MaxNumberOfUnitcastAttempts = 3;
+        private static readonly int MaxNumberOfUnicastAttempts = 3;
         private static readonly int MaxNumberOfBroadcastAttempts = 20;
 
         /// <summary>
@@ -57,19 +57,19 @@ namespace SV2Client
                     {
                         wolTasks.Add(Task.Run(async () =>
                         {
-                            const int wolPort = 0; // let .NET decide
-                            var localIpEndPoint = new IPEndPoint(unicastAddress.Address, wolPort);
+                            const int localPort = 0; // let .NET decide
+                            var localIpEndPoint = new IPEndPoint(unicastAddress.Address, localPort);
                             try
                             {
                                 using (var client = new UdpClient(localIpEndPoint))
                                 {
                                     client.Connect(destinationAddress, port);
 
-                                    for (int iter = 0; iter < MaxNumberOfUnitcastAttempts; ++iter)
+                                    for (int iter = 0; iter < MaxNumberOfUnicastAttempts; ++iter)
                                     {
                                         await client.SendAsync(packet.ToArray(), packet.Count).ConfigureAwait(false);
 
-                                        if (iter + 1 < MaxNumberOfUnitcastAttempts)
+                                        if (iter + 1 < MaxNumberOfUnicastAttempts)
                                             await Task.Delay(100).ConfigureAwait(false);
                                     }
                                 }

@@ -99,7 +99,7 @@ namespace SV2Client.Internal {
         /// <summary>
         /// Observes a call that was given up, so that its failure is logged rather than left unobserved.
         /// </summary>
-        protected void AwaitAndCatcheException(string method, Task task) {
+        protected void AwaitAndCatchException(string method, Task task) {
             task?.ContinueWith(t => HandleWebServiceException(method, t.Exception?.InnerException), TaskContinuationOptions.OnlyOnFaulted);
         }
 

@@ -38,9 +38,9 @@ namespace SV2Client.Internal {
         }
 
         protected override async Task<TResponse> SendAsync<TResponse>(string method, IReturn<TResponse> requestDto, CancellationToken cancellationToken, TimeSpan? timeout = null) {
-            using(var cancellationTaskCompletionSource = CancellationTokenSource.CreateLinkedTokenSource(new[] {cancellationToken})) {
+            using(var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(new[] {cancellationToken})) {
                 if(timeout.HasValue) {
-                    cancellationTaskCompletionSource.CancelAfter(timeout.Value);
+                    cancellationTokenSource.CancelAfter(timeout.Value);
                 }
                 try {
                     using(var client = new ProtoBufServiceClient(UriString)) {
@@ -73,19 +73,19 @@ namespace SV2Client.Internal {
                             Task<TResponse> task = null;
                             switch(method) {
                                 case HttpMethods.Get:
-                                    task = client.GetAsync(requestDto, cancellationTaskCompletionSource.Token);
+                                    task = client.GetAsync(requestDto, cancellationTokenSource.Token);
                                     break;
                                 case HttpMethods.Put:
-                                    task = client.PutAsync(requestDto, cancellationTaskCompletionSource.Token);
+                                    task = client.PutAsync(requestDto, cancellationTokenSource.Token);
                                     break;
                                 case HttpMethods.Post:
-                                    task = client.PostAsync(requestDto, cancellationTaskCompletionSource.Token);
+                                    task = client.PostAsync(requestDto, cancellationTokenSource.Token);
                                     break;
                                 case HttpMethods.Delete:
-                                    task = client.DeleteAsync(requestDto, cancellationTaskCompletionSource.Token);
+                                    task = client.DeleteAsync(requestDto, cancellationTokenSource.Token);
                                     break;
                                 case HttpMethods.Patch:
-                                    task = client.PatchAsync(requestDto, cancellationTaskCompletionSource.Token);
+                                    task = client.PatchAsync(requestDto, cancellationTokenSource.Token);
                                     break;
                             }
 
@@ -105,7 +105,7 @@ namespace SV2Client.Internal {
                         }
                     }
                 } finally {
-                    cancellationTaskCompletionSource.Cancel();
+                    cancellationTokenSource.Cancel();
                 }
             }
 

@@ -217,7 +217,7 @@ namespace SV2Client.Internal
                             {
                                 client.JsonClient.CancelAsync();
                             }
-                            AwaitAndCatcheException(method, task);
+                            AwaitAndCatchException(method, task);
                             return default(TResponse);
                         }
                     }

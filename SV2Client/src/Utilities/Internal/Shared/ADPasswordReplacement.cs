@@ -124,10 +124,10 @@ namespace Utilities.Internal.Shared
 				// Submit the password + salt to hash and check against the hash in the AD EscrowedObject
 				var saltedHashBytes = CreateSaltedHashBytes(salt, plainTextToValidate);
 
-				var x = new byte[hashLen];
-				Buffer.BlockCopy(input, 14 + saltLen, x, 0, x.Length);
+				var storedHash = new byte[hashLen];
+				Buffer.BlockCopy(input, 14 + saltLen, storedHash, 0, storedHash.Length);
 
-				if (!saltedHashBytes.SequenceEqual(x))
+				if (!saltedHashBytes.SequenceEqual(storedHash))
 				{
 					return ADPasswordReplacementValidationResult.Failure;
 				}
