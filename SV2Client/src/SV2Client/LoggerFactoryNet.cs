@@ -21,8 +21,7 @@ namespace SV2Client
         /// <returns></returns>
         public ILogger GetLogger(Type declaringType)
         {
-            LoggerNet logger = new LoggerNet(declaringType.FullName);
-            return logger; 
+            return new LoggerNet(declaringType.FullName);
         }
 
         /// <summary>

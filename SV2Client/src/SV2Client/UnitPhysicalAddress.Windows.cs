@@ -36,8 +36,7 @@ namespace SV2Client
 			catch (TaskCanceledException)
 			{ return @"000000000000"; }
 
-			string address = new PhysicalAddress(macAddr).ToString();
-			return address;
+			return new PhysicalAddress(macAddr).ToString();
 		}
 
 		private static async Task<int> SendARPAsync(int destIp, int srcIP, byte[] macAddr, uint physicalAddrLen, CancellationToken token)

@@ -195,8 +195,8 @@ namespace SV2Client
 
         public Uri TryResolveIPv6()
         {
-            Uri IPv6Uri = uriList.Find(x => x.HostNameType == UriHostNameType.IPv6 && !IPAddressStringHelper.IsIPv6LinkLocalAddress(x.Host.ToString()));
-            if (string.IsNullOrWhiteSpace(IPv6Uri?.Host.ToString()))
+            Uri IPv6Uri = uriList.Find(x => x.HostNameType == UriHostNameType.IPv6 && !IPAddressStringHelper.IsIPv6LinkLocalAddress(x.Host));
+            if (string.IsNullOrWhiteSpace(IPv6Uri?.Host))
             {
                 IPv6Uri = uriList.Find(x => x.HostNameType == UriHostNameType.IPv6);
             }

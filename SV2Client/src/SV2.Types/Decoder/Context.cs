@@ -94,7 +94,7 @@ namespace SV2.Types.Decoder
             hash.Add(Settings);
             hash.Add(NewLogs);
             hash.Add(Statistics);
-            return (int)hash;
+            return hash;
         }
 
         public object DeepClone()

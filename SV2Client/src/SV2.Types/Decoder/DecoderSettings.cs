@@ -128,7 +128,7 @@ namespace SV2.Types.Decoder
         /// </returns>
         protected DecoderSettings DeepClone(DecoderSettings obj)
         {
-            if ((DecoderSettings)obj == null)
+            if (obj == null)
             {
                 return null;
             }

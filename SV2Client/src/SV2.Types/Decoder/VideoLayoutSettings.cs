@@ -77,7 +77,7 @@ namespace SV2.Types.Decoder
             var builder = new HashCodeBuilder(0);
             builder.Add(MatchSourceResolutionWhenPossible);
             builder.Add(FixedLatencySettings);
-            return (int)builder;
+            return builder;
 		}
 
 

@@ -89,7 +89,7 @@ namespace SV2.Types.Decoder
             var builder = new HashCodeBuilder(0);
             builder.Add(VideoMode);
             builder.Add(PixelFormat);
-            return (int)builder;
+            return builder;
         }
 
 

@@ -156,7 +156,7 @@ namespace SV2.Types.Decoder
 			builder.Add(ProcAmps);
 			builder.Add(ZOrder);
 			builder.Add(LayoutRect);
-			return (int)builder;
+			return builder;
 		}
 
 

@@ -322,9 +322,7 @@ namespace SV2Client.Internal {
 
                     watch.Restart();
 
-                    var r = Clients?.TryGetValue(key, out client) == true;
-
-                    if(!r) {
+                    if(Clients?.TryGetValue(key, out client) != true) {
                         client = CreateClient(timeout);
                         Clients.Add(key, client);
                     } else {

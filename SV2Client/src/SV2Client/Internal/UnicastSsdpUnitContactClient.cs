@@ -33,7 +33,7 @@ namespace SV2Client.Internal
         {
           byte[] requestBuffer = SsdpUtils.CreateSsdpRequest(uri.Primary.Host, unitTypeUrn, false);
           // Choose address family based on input. Defaults to IPv4 so if we can't find our static IP for this device, we at least will try to find it on its dynamic IP.
-          AddressFamily addressFamily = uri.Primary.Host.ToString().Contains("[") ? AddressFamily.InterNetworkV6 : AddressFamily.InterNetwork;
+          AddressFamily addressFamily = uri.Primary.Host.Contains("[") ? AddressFamily.InterNetworkV6 : AddressFamily.InterNetwork;
           using (UdpClient client = new UdpClient(addressFamily))
           {
             client.Connect(uri.Primary.Host, SsdpUtils.UnicastPort);

@@ -91,7 +91,7 @@ namespace SV2.Types.Decoder.ContextDetails
             hashCodeBuilder.Add(this.EthernetInterface1);
             hashCodeBuilder.Add(this.MaximumTemperature);
 
-            return (Int32)hashCodeBuilder;
+            return hashCodeBuilder;
         }
 
         #endregion

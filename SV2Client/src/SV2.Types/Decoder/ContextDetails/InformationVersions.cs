@@ -75,7 +75,7 @@ namespace SV2.Types.Decoder.ContextDetails
             hashCodeBuilder.Add(this.ImageVersion);
             hashCodeBuilder.Add(this.PINSReleaseDate);
 
-            return (Int32)hashCodeBuilder;
+            return hashCodeBuilder;
         }
 
         #endregion

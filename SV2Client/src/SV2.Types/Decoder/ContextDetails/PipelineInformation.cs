@@ -45,7 +45,7 @@ namespace SV2.Types.Decoder.ContextDetails
         {
             var builder = new HashCodeBuilder(0);
             builder.Add(OutputsInformation, null);
-            return (int)builder;
+            return builder;
         }
 
         public object DeepClone()

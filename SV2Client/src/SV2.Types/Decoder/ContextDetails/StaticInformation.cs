@@ -142,7 +142,7 @@ namespace SV2.Types.Decoder.ContextDetails
             builder.Add((double)TotalBytesInLocalPhysicalHigh);
             builder.Add((double)TotalBytesOnDisk);
             builder.Add(Thermometers, null);
-            return (int)builder;
+            return builder;
         }
 
         public object DeepClone()

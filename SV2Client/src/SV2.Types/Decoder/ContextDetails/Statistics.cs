@@ -270,7 +270,7 @@ namespace SV2.Types.Decoder.ContextDetails
             hashCodeBuilder.Add(IsFailsafeMissing);
             hashCodeBuilder.Add(RefusedKSVLinkStreamUris);
 
-            return (Int32)hashCodeBuilder;
+            return hashCodeBuilder;
         }
 
         /// <summary>

@@ -86,7 +86,7 @@ namespace SV2.Types.Decoder.ContextDetails
             hashCodeBuilder.Add(this.Name);
             hashCodeBuilder.Add(this.Type);
 
-            return (Int32)hashCodeBuilder;
+            return hashCodeBuilder;
         }
 
         #endregion

@@ -75,7 +75,7 @@ namespace SV2.Types.Decoder.ContextDetails
             hashCodeBuilder.Add(NTPServerAddress);
             hashCodeBuilder.Add(ReferenceTimeUtc);
 
-            return (Int32)hashCodeBuilder;
+            return hashCodeBuilder;
         }
 
         /// <summary>

@@ -114,7 +114,7 @@ namespace SV2.Types.Decoder.SettingsDetails
             hash.Add(TargetUnitAddress);
             hash.Add(TcpMode);
             hash.Add(TcpPort);
-            return (int)hash;
+            return hash;
         }
 
         public override string ToString()

@@ -108,8 +108,7 @@ namespace SV2Client.Internal
 
             try
             {
-                var semaphore = client.SemaphoreSlim;
-                semaphore?.Wait();
+                client.SemaphoreSlim?.Wait();
 
                 if (client.DisposeRequested)
                 {
@@ -140,8 +139,7 @@ namespace SV2Client.Internal
             }
             catch (Exception e)
             {
-                var rethrow = HandleWebServiceException(method, e);
-                if (rethrow)
+                if (HandleWebServiceException(method, e))
                 {
                     throw;
                 }
@@ -223,16 +221,14 @@ namespace SV2Client.Internal
                     }
                     catch (AggregateException e)
                     {
-                        var rethrow = HandleWebServiceException(method, e.InnerException);
-                        if (rethrow)
+                        if (HandleWebServiceException(method, e.InnerException))
                         {
                             throw e.InnerException;
                         }
                     }
                     catch (Exception e)
                     {
-                        var rethrow = HandleWebServiceException(method, e);
-                        if (rethrow)
+                        if (HandleWebServiceException(method, e))
                         {
                             throw;
                         }

@@ -548,7 +548,7 @@ namespace SV2Client.Internal
             bool notifyProgressDone = false;
             int consecutiveFailureCount = 0;
             TimeSpan contactInterval = TimeSpan.FromSeconds(1);
-            using (ILifetimeScope scope = ((ILifetimeScope)IoCContainer.Instance).BeginLifetimeScope())
+            using (ILifetimeScope scope = IoCContainer.Instance.BeginLifetimeScope())
             {
                 IUnitContactClient client = scope.Resolve<IUnitContactClient>(new NamedParameter("urn", unitTypeUrn));
 
@@ -721,7 +721,7 @@ namespace SV2Client.Internal
             CancellationTokenSource cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(contextProgressInfo.MonitoringCancelToken, contextProgressInfo.ContextRetrievalCancellationToken);
 
             Debug.WriteLine("Context retrieval for " + uuid + " start");
-            using (ILifetimeScope scope = ((ILifetimeScope)IoCContainer.Instance).BeginLifetimeScope())
+            using (ILifetimeScope scope = IoCContainer.Instance.BeginLifetimeScope())
             {
                 IContextRetriever contextRetriever = scope.Resolve<IContextRetriever>(new NamedParameter("urn", urn), new NamedParameter("uri", fullUri), new NamedParameter("retrieveContext", contextProgressInfo.RetrieveContextMarks), new NamedParameter("clientToken", Guid.NewGuid().ToString()));
 
@@ -781,7 +781,7 @@ namespace SV2Client.Internal
                                     {
                                         try
                                         {
-                                            await Task.Delay((TimeSpan.TicksPerSecond - (now.Ticks % TimeSpan.TicksPerSecond)) > MinimumTimeInterval.Ticks ? (TimeSpan)MinimumTimeInterval : (nextCallStartTime - now), contextProgressInfo.MonitoringCancelToken).ConfigureAwait(false);
+                                            await Task.Delay((TimeSpan.TicksPerSecond - (now.Ticks % TimeSpan.TicksPerSecond)) > MinimumTimeInterval.Ticks ? MinimumTimeInterval : (nextCallStartTime - now), contextProgressInfo.MonitoringCancelToken).ConfigureAwait(false);
                                         }
                                         catch (OperationCanceledException) { }
                                     }
@@ -806,7 +806,7 @@ namespace SV2Client.Internal
                                     {
                                         try
                                         {
-                                            await Task.Delay((TimeSpan.TicksPerSecond - (now.Ticks % TimeSpan.TicksPerSecond)) > MinimumTimeInterval.Ticks ? (TimeSpan)MinimumTimeInterval : (nextCallStartTime - now), contextProgressInfo.MonitoringCancelToken).ConfigureAwait(false);
+                                            await Task.Delay((TimeSpan.TicksPerSecond - (now.Ticks % TimeSpan.TicksPerSecond)) > MinimumTimeInterval.Ticks ? MinimumTimeInterval : (nextCallStartTime - now), contextProgressInfo.MonitoringCancelToken).ConfigureAwait(false);
                                         }
                                         catch (OperationCanceledException) { }
                                     }
