@@ -1215,7 +1215,7 @@ namespace SV2.Types
                 foreach (IModule recorderModule in recorders)
                 {
                     Recorder recorder = recorderModule as Recorder;
-                    if (recorder.Settings.Fmp4Requested && encoder.Settings.Video.GOP.IFrameInterval > 180) //3mins
+                    if (recorder.Settings.Fmp4Requested && encoder.Settings.Video.GOP.IFrameInterval > RecorderSettings.MaxFmp4IFrameInterval) //3mins
                     {
                         success = false;
                         violations.Add(new PipelineViolation(PipelineRule.IFrameIntervalTooHighForFmp4Option, module.ModuleID));

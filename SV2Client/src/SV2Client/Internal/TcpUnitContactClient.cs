@@ -68,7 +68,7 @@ namespace SV2Client.Internal
               while (totalBytesRead < messageSizeBuffer.Length);
               totalBytesRead = 0;
               int remainingMessageSize = BitConverter.ToInt32(messageSizeBuffer, 0);
-              if (remainingMessageSize < 256 && remainingMessageSize > 0)
+              if (remainingMessageSize < TcpMonitorDefinitions.MaxResponseSize && remainingMessageSize > 0)
               {
                 var messageBuffer = new byte[remainingMessageSize];
                 do
