@@ -2,7 +2,6 @@ namespace SV2.Types
 {
     using System;
     using System.Runtime.Serialization;
-    using System.Threading;
 
     //-------------------------------------------------------------------
     /// <summary>
@@ -18,10 +17,6 @@ namespace SV2.Types
     public class AudioProcessorSourceSettings :
         IEquatable<AudioProcessorSourceSettings>, IDeepCloneable
     {
-        private static int lastHash = 1;
-
-        private int hash;
-
         //-------------------------------------------------------------------
         /// <summary>
         /// Constructor
@@ -29,7 +24,6 @@ namespace SV2.Types
         public AudioProcessorSourceSettings()
             : base()
         {
-            this.hash = Interlocked.Increment(ref lastHash);
         }
 
         //==================================================================

@@ -2,7 +2,6 @@ namespace SV2.Types.Decoder
 {
     using System;
     using System.Runtime.Serialization;
-    using System.Threading;
     using ServiceStack;
     using Utilities;
 
@@ -14,15 +13,11 @@ namespace SV2.Types.Decoder
     [Api(Description = "The Settings of a decoder module.")]
     public class DecoderSettings : IEquatable<DecoderSettings>, IDeepCloneable
     {
-        private static int lastHash = 1;
-        private int hash;
-
         /// <summary>
         /// Initializes a new instance of the <see cref="DecoderSettings" /> class.
         /// </summary>
         public DecoderSettings()
         {
-            this.hash = Interlocked.Increment(ref lastHash); 
         }
         
         /// <summary>

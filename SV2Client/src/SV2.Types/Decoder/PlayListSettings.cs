@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;
-using System.Threading;
 using ServiceStack;
 
 namespace SV2.Types.Decoder
@@ -9,15 +8,8 @@ namespace SV2.Types.Decoder
 	[Serializable][DataContract][Api(Description = "The PlayList module settings.")]
 	public class PlayListSettings : IEquatable<PlayListSettings>, IDeepCloneable
 	{
-		#region fields
-
-		private static int lastHash = 1;
-		private int hash;
-		#endregion
-
 		public PlayListSettings()
 		{
-			hash = Interlocked.Increment(ref lastHash);
 		}
 
 		#region instance IEquatable implementation
