@@ -165,12 +165,6 @@ namespace Utilities.Internal.Shared
 
 					File.WriteAllBytes(file, buffer.ToArray());
 				}
-				catch (InvalidOperationException)
-				{
-					// This exception indicates the writing of the object to XML has issues.
-					// The existing file is left untouched and the caller is told.
-					throw;
-				}
 				finally
 				{
 					// We must close the writer or it'll keep the lock!
